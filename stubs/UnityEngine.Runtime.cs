@@ -1,0 +1,404 @@
+// Stand-in for the Unity engine's runtime services (UnityEngine, UnityEngine.SceneManagement,
+// UnityEngine.iOS): time, input, application, screen, PlayerPrefs kept in a file, logging,
+// resources and textures (PNG through StbImageSharp), sprites and renderers, the orthographic
+// camera, box-collider raycasts, audio without a device, the animator, and scene loading
+// through the builders that the host registers.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
+    [AttributeUsage(AttributeTargets.Class)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+
+    public static class Time
+    {
+        public static float time { get; internal set; }
+        public static float deltaTime { get; internal set; } = 1f / 60f;
+        public static float unscaledDeltaTime => deltaTime;
+        public static float timeScale = 1f;
+        public static int frameCount => EngineHost.FrameCount;
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) { EngineHost.Log.Add(message?.ToString()); }
+        public static void LogWarning(object message) { Log(message); }
+        public static void LogError(object message) { Log("error: " + message); }
+    }
+
+    public enum KeyCode { None, Escape, Space, Return }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position;
+        public Vector2 deltaPosition;
+        public TouchPhase phase;
+    }
+
+    public static class Input
+    {
+        static readonly Touch?[] fingers = new Touch?[2];
+        static bool mouseHeld, mouseDown, mouseUp;
+        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+        public static Vector3 mousePosition { get; private set; }
+        public static bool multiTouchEnabled = true;
+
+        /// <summary>The host's side: finger 0 or 1 goes down, moves or lifts at a screen point; finger 0 is mirrored as mouse button 0.</summary>
+        public static void SetTouch(int finger, TouchPhase phase, Vector2 pos)
+        {
+            Vector2 last = fingers[finger]?.position ?? pos;
+            fingers[finger] = new Touch { fingerId = finger, position = pos, deltaPosition = pos - last, phase = phase };
+            if (finger != 0) return;
+            mousePosition = pos;
+            if (phase == TouchPhase.Began) { mouseHeld = true; mouseDown = true; }
+            if (phase == TouchPhase.Ended) { mouseHeld = false; mouseUp = true; }
+        }
+        public static void PressKey(KeyCode key) { keysDown.Add(key); }
+
+        internal static void EndFrame()
+        {
+            mouseDown = mouseUp = false;
+            keysDown.Clear();
+            for (int i = 0; i < fingers.Length; i++)
+            {
+                if (fingers[i] == null) continue;
+                Touch t = fingers[i].Value;
+                if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) fingers[i] = null;
+                else { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; fingers[i] = t; }
+            }
+        }
+        internal static void Reset() { fingers[0] = fingers[1] = null; mouseHeld = mouseDown = mouseUp = false; keysDown.Clear(); }
+
+        public static int touchCount => fingers.Count(f => f != null);
+        public static Touch GetTouch(int index) => fingers.Where(f => f != null).Select(f => f.Value).ElementAt(index);
+        public static bool GetMouseButton(int b) => b == 0 && mouseHeld;
+        public static bool GetMouseButtonDown(int b) => b == 0 && mouseDown;
+        public static bool GetMouseButtonUp(int b) => b == 0 && mouseUp;
+        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
+    }
+
+    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+    public enum SystemLanguage { Afrikaans, Chinese, English, French, German, Japanese, Korean, Russian, Spanish, Unknown }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+    public static class Application
+    {
+        public static RuntimePlatform platform = RuntimePlatform.Android;
+        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
+        public static string lastOpenedURL;
+        public static void Quit() { EngineHost.QuitRequested = true; PlayerPrefs.Save(); }
+        public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("open url: " + url); }
+        public static bool isPlaying => true;
+        public static int targetFrameRate = 60;
+    }
+
+    public static class Screen
+    {
+        public static int width = 1080;
+        public static int height = 1920;
+        public static float dpi = 320f;
+        public static int sleepTimeout;
+    }
+
+    public static class SleepTimeout { public const int NeverSleep = -1; }
+
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, string> store;
+        static string path;
+
+        /// <summary>The host's side: the file that holds the keys (read now, written by Save).</summary>
+        public static void UseFile(string file)
+        {
+            path = file;
+            store = new Dictionary<string, string>();
+            if (file != null && File.Exists(file))
+                foreach (string line in File.ReadAllLines(file))
+                {
+                    int tab = line.IndexOf('\t');
+                    if (tab > 0) store[line.Substring(0, tab)] = line.Substring(tab + 1).Replace("\\n", "\n");
+                }
+        }
+        static Dictionary<string, string> Store => store ??= new Dictionary<string, string>();
+        public static IEnumerable<KeyValuePair<string, string>> All => Store.OrderBy(p => p.Key, StringComparer.Ordinal);
+
+        public static bool HasKey(string key) => Store.ContainsKey(key);
+        public static void DeleteKey(string key) { Store.Remove(key); }
+        public static void DeleteAll() { Store.Clear(); }
+        public static void SetInt(string key, int value) { Store[key] = value.ToString(CultureInfo.InvariantCulture); }
+        public static int GetInt(string key, int defaultValue = 0) =>
+            Store.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
+        public static void SetFloat(string key, float value) { Store[key] = value.ToString("R", CultureInfo.InvariantCulture); }
+        public static float GetFloat(string key, float defaultValue = 0) =>
+            Store.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
+        public static void SetString(string key, string value) { Store[key] = value ?? ""; }
+        public static string GetString(string key, string defaultValue = "") => Store.TryGetValue(key, out string v) ? v : defaultValue;
+        public static void Save()
+        {
+            if (path == null) return;
+            File.WriteAllLines(path, Store.Select(p => p.Key + "\t" + p.Value.Replace("\n", "\\n")));
+        }
+    }
+
+    public class Resources
+    {
+        static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        public static T Load<T>(string path) where T : Object
+        {
+            if (cache.TryGetValue(path, out Object o)) return o as T;
+            if (typeof(T) != typeof(Texture2D)) return null;
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png");
+            if (!File.Exists(file)) return null;
+            using FileStream s = File.OpenRead(file);
+            var img = StbImageSharp.ImageResult.FromStream(s, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+            var tex = new Texture2D(img.Width, img.Height) { name = path };
+            for (int y = 0; y < img.Height; y++)
+                for (int x = 0; x < img.Width; x++)
+                {
+                    int i = ((img.Height - 1 - y) * img.Width + x) * 4;   // PNG rows run top-down, texture rows bottom-up
+                    tex.pixels[y * img.Width + x] = new Color32(img.Data[i], img.Data[i + 1], img.Data[i + 2], img.Data[i + 3]);
+                }
+            cache[path] = tex;
+            return tex as T;
+        }
+    }
+
+    public enum TextureWrapMode { Repeat, Clamp }
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum SpritePackingMode { Tight, Rectangle }
+
+    public class Texture2D : Object
+    {
+        public readonly int width, height;
+        internal readonly Color[] pixels;
+        public TextureWrapMode wrapMode;
+        public FilterMode filterMode = FilterMode.Bilinear;
+        public Texture2D(int width, int height)
+        {
+            this.width = width; this.height = height;
+            pixels = new Color[width * height];
+            for (int i = 0; i < pixels.Length; i++) pixels[i] = new Color(1, 1, 1, 1);
+        }
+        public Color GetPixel(int x, int y)
+        {
+            x = Math.Clamp(x, 0, width - 1); y = Math.Clamp(y, 0, height - 1);
+            return pixels[y * width + x];
+        }
+        public void SetPixel(int x, int y, Color c)
+        {
+            if (x < 0 || y < 0 || x >= width || y >= height) return;
+            pixels[y * width + x] = (Color)(Color32)c;   // RGBA32: clamped to 0..1 in steps of 1/255
+        }
+        public void Apply() { }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Rect textureRect => rect;
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; } = 100f;
+        public bool packed => false;
+        public SpritePackingMode packingMode => SpritePackingMode.Rectangle;
+        public Sprite() { }
+        /// <summary>A named blank sprite, standing for art the scene file would hold.</summary>
+        public Sprite(string name) { this.name = name; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
+            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name + "[" + rect.x + "," + rect.y + "]" };
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public int sortingOrder;
+        public string sortingLayerName;
+        public Matrix4x4 worldToLocalMatrix => transform.worldToLocalMatrix;
+        public Matrix4x4 localToWorldMatrix => transform.localToWorldMatrix;
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX, flipY;
+    }
+
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    public class TextMesh : Component
+    {
+        public string text = "";
+        public Color color = Color.white;
+        public int fontSize;
+        public float characterSize = 1f;
+        public TextAnchor anchor;
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; internal set; }
+        public Transform transform => collider?.transform;
+        public Vector3 point { get; internal set; }
+        public float distance { get; internal set; }
+    }
+
+    public static class Physics
+    {
+        public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, float.PositiveInfinity);
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+        {
+            hit = default;
+            float best = float.PositiveInfinity;
+            foreach (GameObject g in EngineHost.AllObjects.Where(o => o.activeInHierarchy).ToList())
+                foreach (BoxCollider b in g.components.OfType<BoxCollider>())
+                {
+                    if (!b.enabled) continue;
+                    Vector3 s = b.transform.lossyScale, c = b.transform.TransformPoint(b.center);
+                    Vector3 half = new Vector3(Math.Abs(b.size.x * s.x), Math.Abs(b.size.y * s.y), Math.Abs(b.size.z * s.z)) / 2;
+                    if (!Slab(ray, c - half, c + half, out float d) || d > maxDistance || d >= best) continue;
+                    best = d;
+                    hit = new RaycastHit { collider = b, point = ray.GetPoint(d), distance = d };
+                }
+            return hit.collider != null;
+        }
+        static bool Slab(Ray r, Vector3 min, Vector3 max, out float t)
+        {
+            float t0 = 0, t1 = float.PositiveInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                float o = r.origin[i], d = r.direction[i];
+                if (Math.Abs(d) < 1e-7f) { if (o < min[i] || o > max[i]) { t = 0; return false; } continue; }
+                float a = (min[i] - o) / d, b = (max[i] - o) / d;
+                if (a > b) (a, b) = (b, a);
+                t0 = Math.Max(t0, a); t1 = Math.Min(t1, b);
+                if (t0 > t1) { t = 0; return false; }
+            }
+            t = t0;
+            return true;
+        }
+    }
+
+    public class Camera : Behaviour
+    {
+        public bool orthographic = true;
+        public float orthographicSize = 5f;
+        public Color backgroundColor;
+        public static Camera main => EngineHost.AllObjects.Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
+            .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+        float Unit => 2f * orthographicSize / Screen.height;
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * Unit, c.y + (p.y - Screen.height / 2f) * Unit, c.z + p.z);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 w)
+        {
+            Vector3 c = transform.position;
+            return new Vector3((w.x - c.x) / Unit + Screen.width / 2f, (w.y - c.y) / Unit + Screen.height / 2f, w.z - c.z);
+        }
+        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
+        public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * Screen.width, p.y * Screen.height, p.z);
+        public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), Vector3.forward);
+        public Ray ViewportPointToRay(Vector3 p) => ScreenPointToRay(ViewportToScreenPoint(p));
+    }
+
+    public class AudioClip : Object
+    {
+        public AudioClip() { }
+        /// <summary>A named clip, standing for the sound file the scene would hold (there is no sound device).</summary>
+        public AudioClip(string name) { this.name = name; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool loop, mute, playOnAwake;
+        public bool isPlaying { get; private set; }
+        /// <summary>The effects played since the host last read them.</summary>
+        public static readonly List<string> EffectsPlayed = new List<string>();
+        public void Play() { isPlaying = clip != null; }
+        public void Stop() { isPlaying = false; }
+        public void PlayOneShot(AudioClip c) { if (c != null && volume > 0 && !mute) EffectsPlayed.Add(c.name); }
+        public void PlayOneShot(AudioClip c, float scale) { PlayOneShot(c); }
+    }
+
+    public class Animator : Behaviour
+    {
+        public string state;
+        public float speed = 1f;
+        public void Play(string stateName) { state = stateName; }
+        public void Play(string stateName, int layer) { state = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
+        public void SetTrigger(string name) { state = name; }
+        public void SetBool(string name, bool v) { if (v) state = name; }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        internal string sceneName;
+        public bool allowSceneActivation = true;
+        public bool isDone { get; internal set; }
+        public float progress { get; internal set; }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name { get; }
+        public Scene(string name) { this.name = name; }
+        public bool IsValid() => name != null;
+    }
+
+    public enum LoadSceneMode { Single, Additive }
+
+    public static class SceneManager
+    {
+        internal static Scene active = new Scene("");
+        public static Scene GetActiveScene() => active;
+        // the engine loads a scene at the end of the frame that asked for it
+        public static void LoadScene(string sceneName) { EngineHost.pendingScene = sceneName; }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            var op = new AsyncOperation { sceneName = sceneName, progress = 0.1f };
+            EngineHost.pendingOp = op;
+            return op;
+        }
+    }
+}
+
+namespace UnityEngine.iOS
+{
+    public static class Device
+    {
+        public static void RequestStoreReview() { Debug.Log("store review requested"); }
+        public static string systemVersion => "";
+    }
+}
