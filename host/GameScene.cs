@@ -10,7 +10,7 @@ namespace Host
         /// The puzzle screen. The board is 5 world units wide (gamePanel's scale) with its bottom left at
         /// gameParent; GameUImanager places the camera; clues hang from TextParent at the board's centre.
         /// </summary>
-        public static void Game()
+        public static void GameScene()
         {
             Camera cam = Camera(2.1f, 1.3f, 5.5f);
             Transform canvas = Canvas();

@@ -10,7 +10,10 @@ namespace Host
     {
         public static void Register()
         {
-            EngineHost.SceneBuilders["Game"] = Game;
+            EngineHost.SceneBuilders["Main"] = MainScene;
+            EngineHost.SceneBuilders["List"] = ListScene;
+            EngineHost.SceneBuilders["Tutorial"] = TutorialScene;
+            EngineHost.SceneBuilders["Game"] = GameScene;
         }
 
         /// <summary>The objects the first scene creates and keeps across loads.</summary>

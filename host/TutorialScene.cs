@@ -1,0 +1,13 @@
+using UnityEngine;
+using static Host.Kit;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        public static void TutorialScene()
+        {
+            Camera(0, 0, 5);
+        }
+    }
+}
