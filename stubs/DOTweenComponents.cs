@@ -72,8 +72,6 @@ namespace DG.Tweening
             else { tween.playing = true; TweenRunner.Add(tween); }
         }
 
-        public void DOPause() { if (tween != null) tween.playing = false; }
-
         // fromHere: a relative tween is built again from the object's current state.
         public void DORestart(bool fromHere = false)
         {
@@ -112,8 +110,6 @@ namespace DG.Tweening
             if (tween == null || tween.killed) Create();
             else { tween.playing = true; TweenRunner.Add(tween); }
         }
-
-        public void DOPause() { if (tween != null) tween.playing = false; }
 
         public void DORestart(bool fromHere = false)
         {
