@@ -96,7 +96,7 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
+        public static NetworkReachability internetReachability = NetworkReachability.NotReachable;
         public static string lastOpenedURL;
         public static void Quit() { EngineHost.QuitRequested = true; PlayerPrefs.Save(); }
         public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("open url: " + url); }
