@@ -92,6 +92,10 @@ namespace Host
             foreach (GameObject g in EngineHost.AllObjects.Where(g => g.transform.parent == null && !before.Contains(g) && g != game
                 && g.GetComponent<Camera>() == null && g.GetComponent<EventSystem>() == null).ToList())
                 g.transform.SetParent(game.transform, false);
+            // the tutorial puzzle's success panel has only the list button (the panel allows a missing next button)
+            GameSuccessAnimationManager success = game.GetComponentsInChildren<GameSuccessAnimationManager>(true).First();
+            UnityEngine.Object.Destroy(success.nextBtn);
+            success.nextBtn = null;
             game.SetActive(false);
             return game;
         }

@@ -123,7 +123,9 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public FillMethod fillMethod;
         public Type type;
-        public float fillAmount = 1f;
+        float fill = 1f;
+        // the engine keeps the fill between 0 and 1
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
         public bool preserveAspect;
         public void SetNativeSize()
         {
