@@ -205,8 +205,14 @@ namespace Host
             var sb = new StringBuilder();
             LineSetting ls = UnityEngine.Object.FindObjectOfType<LineSetting>();
             int w = gm.width, h = gm.height;
-            object hp = typeof(GameManager).GetField("curHp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gm);
+            object hp = Private(gm, "curHp");
             sb.Append($"board {w}x{h}  lives {hp}  mode {(gm.tileFill ? "fill" : "check")}  control {gm.controllerType}\n");
+            int cx = (int)Private(gm, "padCurPosX"), cy = (int)Private(gm, "padCurPosY");
+            Transform b = gm.gameBoard.transform;
+            sb.Append(FormattableString.Invariant($"cursor {cx} {h - 1 - cy}  run {gm.posList.Count}{(gm.padDragOn ? "  pad drag" : "")}  zoom {b.localScale.x:0.00} at {b.localPosition.x:0.00} {b.localPosition.y:0.00}"));
+            if (ls != null)
+                sb.Append(FormattableString.Invariant($"  clues x {ls.xTextSet.transform.localPosition.x:0.00} {ls.xTextSet.transform.localPosition.y:0.00}  y {ls.yTextSet.transform.localPosition.x:0.00} {ls.yTextSet.transform.localPosition.y:0.00}"));
+            sb.Append('\n');
             if (ls?.xTextObjSet != null && ls.xTextObjSet.Length == w)
                 for (int x = 0; x < w; x++) sb.Append($"col {x}: {Clue(ls.xTextObjSet[x])}\n");
             for (int r = 0; r < h; r++)
@@ -223,6 +229,8 @@ namespace Host
                 sb.Append($"success panel {(ui.SuccessObj.activeInHierarchy ? "shown" : "hidden")}  fail panel {(ui.failObj.activeInHierarchy ? "shown" : "hidden")}\n");
             return sb.ToString();
         }
+
+        static object Private(object o, string field) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
         /// <summary>A clue as printed: its runs, a finished run marked with *, "(done)" once the line is complete.</summary>
         public static string Clue(GameObject clue)

@@ -83,8 +83,6 @@ namespace Host
             gm.failImage = XMark();
             gm.checkImage = Prefab<SpriteRenderer>("CheckMark").gameObject;
             gm.dragObj = Prefab<SpriteRenderer>("DragMark").gameObject;
-            gm.tutorialObj = Obj("BoardTutorial");
-            gm.tutorialObj.SetActive(false);
             Fill(gm, stash.transform);
 
             ls.gameParent = parent; ls.gamePanel = panel; ls.gameBoard = board; ls.mainCamera = cam; ls.gameManager = gm;
@@ -106,7 +104,128 @@ namespace Host
             ui.cancelObj = cancelObj;
             ui.fadeObjRenderer = Add<SpriteRenderer>(Obj("Fade", null, 2.1f, 1.3f, -5));
             ui.bgSizeObj = Obj("Background", null, 2.1f, 1.3f, 5).transform;
+            ui.btnSetPos = (RectTransform)Ui("BtnSetPos", canvas, 540, 535).transform;
+            ui.cancelTipObj = CancelTip();
+
+            // edge scroll limits of a drag on a zoomed board: two world points, two screen points
+            gm.viewMinObj = Obj("ViewMin", null, 0.4f, 0).transform;
+            gm.viewMaxObj_Up = Obj("ViewMaxUp", null, 0, 3.8f).transform;
+            gm.viewMaxObj_Right = Ui("ViewMaxRight", canvas, 1010, 0).transform;
+            gm.viewMinObj_Down = Ui("ViewMinDown", canvas, 0, 630).transform;
+
+            // clue-panel slide buttons beside the board's top left corner
+            Btn("XTextBtn", canvas, 90, 1560, 120, 120, gm.XposChange);
+            Btn("YTextBtn", canvas, 90, 1420, 120, 120, gm.YposChange);
+
+            PadSet(gm, ui, bottom.transform, selectBtnSet);
+            PenSet(gm, ui, canvas);
+            OptionSet(gm, ui, option, canvas);
+            BoardTutorial(gm, panel, board, canvas);
             Fill(ui, stash.transform);
+        }
+
+        /// <summary>The pad: four direction buttons, and the drag toggle beside the fill and check buttons.</summary>
+        static void PadSet(GameManager gm, GameUImanager ui, Transform bottom, RectTransform selectBtnSet)
+        {
+            RectTransform pad = (RectTransform)Ui("PadControllerSet", bottom, 0, -800).transform;
+            ui.padControllerSet = pad;
+            ui.padUpBtnImg = PadButton("PadUp", pad, 0, 100, GameManager.DIRECTION.UP, gm);
+            ui.padDownBtnImg = PadButton("PadDown", pad, 0, -100, GameManager.DIRECTION.DOWN, gm);
+            ui.padLeftBtnImg = PadButton("PadLeft", pad, -100, 0, GameManager.DIRECTION.LEFT, gm);
+            ui.padRightBtnImg = PadButton("PadRight", pad, 100, 0, GameManager.DIRECTION.RIGHT, gm);
+            ui.bigJoystick = Ui("BigJoystick", pad).gameObject;
+            Button drag = Btn("PadDragBtn", selectBtnSet, 145, 190, 150, 150, gm.UsePadDrag);
+            drag.transform.localScale = Vector3.zero;
+            ui.padDragObj = drag.image;
+            ui.dragBtn = (RectTransform)drag.transform;
+        }
+
+        static Image PadButton(string name, Transform pad, float x, float y, GameManager.DIRECTION dir, GameManager gm)
+        {
+            Image img = UiImage(name, pad, x, y, 80, 80);
+            Add<PadController>(img.gameObject, c =>
+            {
+                c.myImage = img; c.gameManager = gm; c.dir = dir;
+                c.touchOnSprSet = Sprites("padOn", 4); c.touchOffSprSet = Sprites("padOff", 4);
+            });
+            return img;
+        }
+
+        /// <summary>
+        /// The pen: its root is the cursor whose screen point selects a tile (it starts on the board's
+        /// centre); dragging the handle moves it, pressing the pen button also starts a run.
+        /// </summary>
+        static void PenSet(GameManager gm, GameUImanager ui, Transform canvas)
+        {
+            RectTransform pen = (RectTransform)Ui("PenControllerSet", canvas, 627, 1012).transform;
+            ui.penControllerSet = pen;
+            gm.penObj = pen.gameObject;
+            GameObject handle = UiImage("PenHandle", pen, 130, -130, 140, 140).gameObject;
+            Add<PenMove>(handle, m => { m.gameManager = gm; m.penObj = pen.gameObject; m.minPos = gm.minPos; m.maxPos = gm.maxPos; });
+            GameObject press = UiImage("PenButton", pen, -130, -130, 140, 140).gameObject;
+            Add<PenMove>(press, m => { m.gameManager = gm; m.penObj = pen.gameObject; m.minPos = gm.minPos; m.maxPos = gm.maxPos; });
+            Add<PenDrag>(press, d => d.gameManager = gm);
+        }
+
+        /// <summary>The option bar: its button opens a panel of option buttons wired to GameUImanager.</summary>
+        static void OptionSet(GameManager gm, GameUImanager ui, OptionOnOffAni option, Transform canvas)
+        {
+            ui.optionBtnImg = Btn("OptionBtn", canvas, 1000, 1840, 120, 120, ui.OptionBarOn).image;
+            Button board = Btn("OptionBackBoard", canvas, 540, 960, 1080, 1920, ui.OptionBarOff);
+            board.gameObject.SetActive(false);
+            ui.optionBarBackBoard = board.gameObject;
+            ui.optionBar = option.gameObject;
+            RectTransform panel = (RectTransform)Ui("OptionPanel", option.transform, 0, -160).transform;
+            panel.localScale = Vector3.zero;
+            option.myRectTransform = panel;
+            ui.bgmBtnImg = Btn("BgmBtn", panel, -420, 0, 110, 110, () => ui.BgmModeSetting(true)).image;
+            ui.soundBtnImg = Btn("SoundBtn", panel, -300, 0, 110, 110, () => ui.SoundModeSetting(true)).image;
+            ui.lifeBtnImg = Btn("LifeBtn", panel, -180, 0, 110, 110, () => ui.LifeModeSetting(true)).image;
+            ui.autoCheckBtnImg = Btn("NumMarkBtn", panel, -60, 0, 110, 110, () => ui.AutoCheckModeSetting(true)).image;
+            ui.autoFillBtnImg = Btn("AutoCrossBtn", panel, 60, 0, 110, 110, () => ui.AutoFillModeSetting(true)).image;
+            ui.controlPadBtnImg = Btn("PadModeBtn", panel, 180, 0, 110, 110, () => ui.ControlModeChange(1)).image;
+            ui.penPadBtnImg = Btn("PenModeBtn", panel, 300, 0, 110, 110, () => ui.ControlModeChange(2)).image;
+            Button back = Btn("BackBtn", panel, 420, 0, 110, 110, gm.GoList);
+            ui.backBtn = back.gameObject;
+            option.backBtn = (RectTransform)back.transform;
+
+            RectTransform layout = (RectTransform)Ui("UILayoutSet", panel, -200, -130).transform;
+            option.padUIPositionChangeController = layout;
+            ui.uiChangeLeftBtnImg = Btn("UiLeftBtn", layout, -70, 0, 110, 110, () => ui.UIModeSetting(true)).image;
+            ui.uiChangeRightBtnImg = Btn("UiRightBtn", layout, 70, 0, 110, 110, () => ui.UIModeSetting(true)).image;
+            RectTransform speed = (RectTransform)Ui("PadSpeedSet", panel, 200, -130).transform;
+            option.padSpeedController = speed;
+            ui.padSpeedController = speed.gameObject;
+            ui.padSpeedBtnSet = new Transform[3];
+            for (int i = 0; i < 3; i++)
+            {
+                int n = i;
+                ui.padSpeedBtnSet[i] = Btn("PadSpeed" + i, speed, -120 + 120 * i, 0, 110, 110, () => ui.PadSpeedChange(n)).transform;
+            }
+            ui.speedSelectObj = Ui("SpeedSelect", speed).transform;
+        }
+
+        /// <summary>The board tutorial (pinch and move hints), inactive until GameManager shows it.</summary>
+        static void BoardTutorial(GameManager gm, GameObject panel, GameObject board, Transform canvas)
+        {
+            GameObject tut = Ui("BoardTutorial", canvas);
+            TutorialObj t = Add<TutorialObj>(tut, o => { o.gamePanel = panel; o.gameBoard = board; o.gameManager = gm; });
+            t.objSet = (RectTransform)Ui("TutorialObjSet", tut.transform).transform;
+            t.handImg = UiImage("Hand", t.objSet, 0, 0, 0, 0);
+            t.moveText = UiImage("MoveText", t.objSet, 0, 0, 0, 0);
+            Fill(t, tut.transform);
+            tut.SetActive(false);
+            gm.tutorialObj = tut;
+        }
+
+        /// <summary>The cancel tip prefab GameUImanager shows once.</summary>
+        static GameObject CancelTip()
+        {
+            GameObject tip = EngineHost.CreatePrefab("CancelTip", true);
+            CancelTutorialObj c = Add<CancelTutorialObj>(tip);
+            c.BgImg = Btn("CancelTipBg", tip.transform, 0, 0, 900, 900, c.ExitPanel).gameObject;
+            Fill(c, tip.transform);
+            return tip;
         }
 
         /// <summary>The wrong-tile mark: an X with the lost-heart effect under it.</summary>

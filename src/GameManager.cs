@@ -2007,6 +2007,7 @@ public class GameManager : MonoBehaviour {
 
             mapData = new DataBase.MapData(false, "Test", "Test", "Test", textMapSize, textMapSize, 0, 0, 0, null);
             Singleton<DataBase>.GetInstance.curStageData = mapData;
+            Singleton<DataBase>.GetInstance.curStage = key.ToString();
 
             xPos = mapData.xPos;
             yPos = mapData.yPos;
