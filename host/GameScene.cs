@@ -23,8 +23,9 @@ namespace Host
             SpriteRenderer boardImage = board.AddComponent<SpriteRenderer>();
             Add<BoxCollider>(board, b => b.size = new Vector3(1, 1, 0.1f));
             GameObject textParent = Obj("TextParent", parent.transform, 2.5f, 2.5f);
-            GameObject xTextSet = Obj("XTextSet", textParent.transform, 0, 2.9f);
-            GameObject yTextSet = Obj("YTextSet", textParent.transform, -2.9f, 0);
+            // the clue sets rest at their holder's origin: the slide buttons move them 0.55 and back to 0
+            GameObject xTextSet = Obj("XTextSet", Obj("XTextHolder", textParent.transform, 0, 2.9f).transform);
+            GameObject yTextSet = Obj("YTextSet", Obj("YTextHolder", textParent.transform, -2.9f, 0).transform);
             GameObject hpPanel = Obj("HpPanel", board.transform, 0, 0.58f, -1);
 
             GameObject cancel = Obj("CancelObj", null, 2.6f, -2.6f, -1);
@@ -157,7 +158,7 @@ namespace Host
         /// </summary>
         static void PenSet(GameManager gm, GameUImanager ui, Transform canvas)
         {
-            RectTransform pen = (RectTransform)Ui("PenControllerSet", canvas, 627, 1012).transform;
+            RectTransform pen = (RectTransform)Ui("PenControllerSet", canvas, 600, 990).transform;
             ui.penControllerSet = pen;
             gm.penObj = pen.gameObject;
             GameObject handle = UiImage("PenHandle", pen, 130, -130, 140, 140).gameObject;
