@@ -116,11 +116,11 @@ public class GameUImanager : MonoBehaviour
 
     private void Update()
     {
-        // Escape is ignored while the no-touch panel is up (win and lose screens). Otherwise it
-        // first closes whatever popup registered a callback, and only toggles the option bar when
-        // no popup is open.
+        // Escape first closes whatever popup registered a callback (on the win and lose screens
+        // that is the way back to the list), and only toggles the option bar when no popup is open
+        // and the no-touch panel is down.
         if (Application.platform == RuntimePlatform.Android &&
-            !noTouchPanel.activeSelf && Input.GetKeyDown(KeyCode.Escape))
+            Input.GetKeyDown(KeyCode.Escape))
         {
             if (Singleton<DataBase>.GetInstance.pupUpDelegate != null)
             {
@@ -129,7 +129,7 @@ public class GameUImanager : MonoBehaviour
                 // the next press reaches the option bar.
                 Singleton<DataBase>.GetInstance.pupUpDelegate = null;
             }
-            else
+            else if (!noTouchPanel.activeSelf)
             {
                 OptionBarOn();
             }

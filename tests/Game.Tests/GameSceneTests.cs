@@ -47,7 +47,7 @@ namespace Game.Tests
                 Assert.Equal("..........", Row(s, 0));
                 Assert.Contains("fail panel hidden", s);
             }
-            Assert.Contains("scene: List", p.Do("click FailListBtn", "wait 1", "print"));
+            Assert.Contains("scene: List", p.Do("key escape", "wait 1", "print"));
         }
 
         [Fact]

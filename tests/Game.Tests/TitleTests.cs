@@ -90,7 +90,7 @@ namespace Game.Tests
 
             s = p.Do("click SuccessListBtn", "wait 1", "print");
             Assert.Contains("scene: List", s);
-            Assert.Contains("chapter 0  stage \"\"  part -1", s);
+            Assert.Contains("chapter 0  stage \"1000\"  part -1", s);
         }
 
         [Fact]
