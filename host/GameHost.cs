@@ -20,7 +20,7 @@ namespace Host
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         public bool Quit => EngineHost.QuitRequested;
 
-        public void Boot(string prefsFile, string language = null, string scene = null)
+        public void Boot(string prefsFile, string language = null, string scene = null, int chapter = 0)
         {
             EngineHost.Reset();
             PlayerPrefs.UseFile(prefsFile);
@@ -29,6 +29,7 @@ namespace Host
             EngineHost.BeginBuild();
             Scenes.Persistent();
             EngineHost.EndBuild();
+            DataBase.GetInstance.curChapter = chapter;
             EngineHost.LoadScene(scene ?? "Main");
         }
 
