@@ -143,12 +143,14 @@ public class BigMapListManager : MonoBehaviour
     public void StageMoveBtnClick(int num)
     {
         SoundManager.GetInstance.playEFT(SoundManager.GetInstance.eft_BtnClick);
-        // Page indexes for big maps are offset by 3 from their key index.
-        bigMapManager.PageSelect(num + startNum + 3);
+        // Page indexes for big maps are offset by 1 from their key index (page 0 is the cover).
+        bigMapManager.PageSelect(num + startNum + 1);
     }
 
     public void UnlockBtnClick(int num)
     {
         SoundManager.GetInstance.playEFT(SoundManager.GetInstance.eft_BtnClick);
+        PlayerPrefs.SetInt(bigMapManager.bigMapKeySet[num + startNum] + "_Unlock", 1);
+        ListSettingStart(startNum / 5);
     }
 }

@@ -384,7 +384,7 @@ public class BigMapStageSetting : MonoBehaviour {
         int.TryParse(key, out stageNum);
         Singleton<DataBase>.GetInstance.curStage = key;
         Singleton<DataBase>.GetInstance.curStageData = mapData;
-        Singleton<DataBase>.GetInstance.curStageNum = stageNum;
+        if (Singleton<DataBase>.GetInstance.curChapter < 12) Singleton<DataBase>.GetInstance.curStageNum = stageNum;
         Singleton<DataBase>.GetInstance.bigMapZoneNum = num;
 
         listManager.GoGameScene();

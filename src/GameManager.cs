@@ -2276,7 +2276,7 @@ public class GameManager : MonoBehaviour {
             // number changes, and curStageData stays the same.
             for (int i = Singleton<DataBase>.GetInstance.bigMapZoneNum + 1; i < 26; i++) {
                 temp = Singleton<DataBase>.GetInstance.curStage + "_" + i;
-                if (PlayerPrefs.HasKey(temp) == false) {
+                if (PlayerPrefs.HasKey(temp) == false && !Singleton<DataBase>.GetInstance.curStageData.completeDivision.Contains(i)) {
                     Singleton<DataBase>.GetInstance.stageClr = false;
                     Singleton<DataBase>.GetInstance.bigMapZoneNum = i;
                     SceneManager.LoadScene("Game");
@@ -2286,7 +2286,7 @@ public class GameManager : MonoBehaviour {
 
             for (int i = 1; i < Singleton<DataBase>.GetInstance.bigMapZoneNum; i++) {
                 temp = Singleton<DataBase>.GetInstance.curStage + "_" + i;
-                if (PlayerPrefs.HasKey(temp) == false) {
+                if (PlayerPrefs.HasKey(temp) == false && !Singleton<DataBase>.GetInstance.curStageData.completeDivision.Contains(i)) {
                     Singleton<DataBase>.GetInstance.stageClr = false;
                     Singleton<DataBase>.GetInstance.bigMapZoneNum = i;
                     SceneManager.LoadScene("Game");

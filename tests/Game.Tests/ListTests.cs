@@ -76,5 +76,83 @@ namespace Game.Tests
             Assert.True(Get<Button>("Part0_1").interactable);
             Assert.True(PlayerPrefs.HasKey("0_0_Clr"));
         }
+
+        static string[] Keys(string prefix, int from, int to, params int[] skip) =>
+            Enumerable.Range(from, to - from + 1).Where(i => !skip.Contains(i)).Select(i => prefix + i).ToArray();
+
+        static bool Active(string name) => GameHost.Find(name).activeInHierarchy;
+
+        [Fact]
+        public void ClearingAChaptersLastPartOpensTheBoxOnceAndGivesItsItem()
+        {
+            using var p = List(0, "1", "2", "3", "11", "12", "0_0_Clr");
+            for (int round = 0; round < 2; round++)
+            {
+                p.Do("click Part0_1", "wait 1", "click StageBtn3");
+                Solve(p);
+                p.Do("click SuccessListBtn", "wait 2");
+                Assert.Equal(round == 0, Active("GetNewItemPanel"));
+                if (round == 0) Assert.Equal("ItemSet0", Get<GetNewItem>("GetNewItemPanel").newObjImg.sprite.name);
+                p.Do("wait 8");
+                Assert.False(Active("GetNewItemPanel"));
+            }
+            Assert.True(PlayerPrefs.HasKey("0_Clr"));
+            Assert.False(Active("EndingPanel"));
+        }
+
+        [Fact]
+        public void RatePopupOpensAtThirteenClearsAndItsButtonsCloseIt()
+        {
+            using var p = List(0);
+            foreach (string close in new[] { "click RateLaterBtn", "key escape", "click RateBtn" })
+            {
+                PlayerPrefs.SetInt("ClearCount", 13);
+                EngineHost.LoadScene("List");
+                p.Do("wait 2");
+                Assert.True(Active("RatePopup"));
+                p.Do(close, "wait 1");
+                Assert.False(Active("RatePopup"));
+                Assert.Equal("List", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            }
+            Assert.Equal(1, PlayerPrefs.GetInt("RatePopupOn"));
+            EngineHost.LoadScene("List");
+            p.Do("wait 2");
+            Assert.False(Active("RatePopup"));
+        }
+
+        [Fact]
+        public void SolvingABigMapsLastZoneFreesItsMonsterAndLeadsToTheNextChapter()
+        {
+            var cleared = Enumerable.Range(801, 14).Select(k => k.ToString()).Concat(Keys("815_", 1, 25, 1, 3, 5, 6, 10, 11, 15, 16, 20, 21, 25));
+            using var p = List(8, cleared.ToArray());
+            DataBase.MapData m = DataBase.GetInstance.mapData["815"];
+            Assert.Equal(Get<Button>("Map815").transform.position, GameHost.Find("Character").transform.position);
+            ClearNumSet count = Get<BigStageBtn>("Map815").clearNumSet;
+            Assert.Equal(new[] { "numSet1", "numSet4", "numSet1", "numSet5" }, new[] { count.curClearNum10, count.curClearNum1, count.maxClearNum10, count.maxClearNum1 }.Select(i => i.sprite.name));
+
+            p.Do("click Map815", "wait 1");
+            Assert.Equal(new Color(0, 0, 0, 1), Get<Image>("Zone1").color);
+            Assert.Equal(new Color(0, 0, 0, 0), Get<Image>("Zone4").color);
+            Assert.NotNull(GameHost.Find("Zone3").transform.Find("QuestionMark(Clone)"));
+            p.Do("click Zone3", "wait 2");
+            // zone 3 is the top row's third square of the picture
+            bool[,] a = Object.FindObjectOfType<LineSetting>().answer;
+            Texture2D atlas = DataBase.GetInstance.bigMapAtlas;
+            for (int x = 0; x < m.size; x++)
+                for (int y = 0; y < m.size; y++)
+                    Assert.Equal(atlas.GetPixel(m.xPos + 2 * m.size + x, atlas.height - m.yPos - m.size + y) != Color.white, a[x, y]);
+            Solve(p);
+            p.Do("click SuccessListBtn", "wait 6");
+            Assert.Equal("bigmapEndingSprSet0", Get<Image>("BigMapIllust").sprite.name);
+            Assert.True(PlayerPrefs.HasKey("8_Clr"));
+            p.Do("click BigMapNextBtn", "wait 3");
+            Assert.True(Active("SealEventPanel"));
+            p.Do("wait 12");
+            Assert.False(GameHost.Find("SealMonster1").transform.Find("Live").gameObject.activeSelf);
+            Assert.True(GameHost.Find("SealMonster1").transform.Find("Die").gameObject.activeSelf);
+            Assert.Equal(9, DataBase.GetInstance.curChapter);
+            Assert.True(Active("Chapter9"));
+            Assert.Equal(Get<Button>("Map901").transform.position, GameHost.Find("Character").transform.position);
+        }
     }
 }
