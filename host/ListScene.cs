@@ -322,7 +322,7 @@ namespace Host
             Btn("BookMenuBtn", g.transform, -450, 850, 150, 150, bm.ReturnMenu);
             bm.noTouchPanel = UiImage("BookNoTouch", g.transform, 0, 0, 1080, 1920).gameObject;
             bm.noTouchPanel.SetActive(false);
-            Fill(bm, g.transform, 4);
+            Fill(bm, g.transform);
             foreach (GameObject page in new[] { bm.listObj, bm.bigMapObj, bm.endingObj }) page.SetActive(false);
 
             // the book's intro plays the first time the book opens (BigMapManager then writes "<chapter>_Ch")

@@ -154,5 +154,109 @@ namespace Game.Tests
             Assert.True(Active("Chapter9"));
             Assert.Equal(Get<Button>("Map901").transform.position, GameHost.Find("Character").transform.position);
         }
+
+        static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
+        [Fact]
+        public void StoryBookShowsLevelProgressAndClearedMapsPages()
+        {
+            using var p = List(8, "801", "802");
+            p.Do("click StoryBookBtn", "wait 1");
+            StoryBookManager book = Get<StoryBookManager>("StoryBook");
+            Assert.Equal("clearNumSprSet2", book.level10CurClearNumImg.sprite.name);
+            Assert.Equal("clearNumSprSet0", book.level15CurClearNumImg.sprite.name);
+            p.Do("click StoryLevel0", "wait 1");
+            Assert.Equal(("Sprout", "illust801"), (book.DiscText.text, book.illustSetImg.sprite.name));
+            p.Do("click StoryNextBtn", "click StoryNextBtn");
+            Assert.Equal(("3. ?", "nonClearIllustSpr"), (book.DiscText.text, book.illustSetImg.sprite.name));
+            p.Do("pointer drag StoryDrag 300 900", "pointer enddrag StoryDrag 700 900");
+            Assert.Equal("Heart", book.DiscText.text);
+            p.Do("key escape", "wait 1");
+            Assert.Equal(1, book.chapterSelectPanelRect.localScale.x);
+            p.Do("key escape", "wait 1");
+            Assert.False(Active("StoryBook"));
+            Assert.True(Active("StoryBookBtn"));
+        }
+
+        [Fact]
+        public void BookTurnsPagesListsItsMapsAndOpensTheEndingOnceAllAreCleared()
+        {
+            using var p = List(12, Keys("1202_", 4, 24, 5, 6, 10, 21).Concat(new[] { "1201", "1203" }).ToArray());
+            Assert.True(Active("BookIntro"));
+            p.Do("click SkipIntroBtn", "wait 1");
+            Assert.False(Active("BookIntro"));
+            Assert.True(Active("Cover"));
+
+            p.Do("click BookListBtn");
+            Assert.True(Active("SlotUnlockBtn0") && !Active("SlotMoveBtn0"));
+            p.Do("click SlotUnlockBtn0", "click SlotUnlockBtn1");
+            Assert.Equal("Blue Star", Get<Text>("SlotName0").text);
+            Assert.True(Get<Image>("SlotQuestion1").enabled);
+            Assert.Equal("numSet7", Get<BigMapListManager>("ListPage").clearNumSetBox[1].curClearNum1.sprite.name);
+
+            p.Do("click SlotMoveBtn1", "wait 1");
+            Assert.Equal(2, Get<BigMapManager>("Book").curPageNum);
+            p.Do("touch down 800 900", "touch up 300 900", "wait 1");
+            Assert.Equal(3, Get<BigMapManager>("Book").curPageNum);
+            p.Do("click BookPrevBtn", "wait 1", "click Zone3");
+            Solve(p);
+            p.Do("click SuccessListBtn", "wait 5");
+            Assert.Equal(2, Get<BigMapManager>("Book").curPageNum);
+            Assert.True(Active("MapPage"));
+            Assert.True(PlayerPrefs.HasKey("1202"));
+            p.Do("click BookMapNextBtn", "wait 3");
+            Assert.True(Active("EndingPage"));
+            Assert.Equal("The small book is complete.", Get<Text>("EndingText").text);
+        }
+
+        [Fact]
+        public void AllChaptersClearedPlaysTheEndingAndReturnsToTheTitle()
+        {
+            using var p = List(0, "1_Clr", "2_Clr", "8_Clr", "9_Clr", "10_Clr", "0_0_Clr", "1", "2", "3", "11", "12");
+            p.Do("click TrophyBtn0", "wait 4");
+            Assert.True(Active("TrophyPanel"));
+            p.Do("click TrophyCloseBtn", "wait 1");
+            Assert.False(Active("ChapterEndingPanel"));
+
+            p.Do("click Part0_1", "wait 1", "click StageBtn3");
+            Solve(p);
+            p.Do("click SuccessListBtn", "wait 10");
+            Assert.True(Active("EndingPanel"));
+            p.Do("key escape", "wait 20");
+            Assert.Equal("Main", Scene);
+        }
+
+        [Fact]
+        public void BackKeyClosesThePopupThenReturnsToTheTitle()
+        {
+            using var p = List(0);
+            p.Do("click Part0_0", "wait 1", "key escape", "wait 1");
+            Assert.False(Active("NormalStagePopup"));
+            Assert.Equal("List", Scene);
+            p.Do("key escape", "wait 1");
+            Assert.Equal("Main", Scene);
+        }
+
+        [Fact]
+        public void CharacterStandsOnTheFirstUnclearedPartOrTheLast()
+        {
+            using (var p = List(1, "111", "112", "113"))
+            {
+                Assert.Equal(Get<Button>("Part1_0").transform.position, GameHost.Find("Character").transform.position);
+                Assert.StartsWith("NormalMapAtlas", Get<Image>("Part1_1").sprite.name);
+            }
+            using (var p = List(1, "101", "102", "103", "111", "112", "113", "1_0_Clr"))
+                Assert.Equal(Get<Button>("Part1_1").transform.position, GameHost.Find("Character").transform.position);
+        }
+
+        [Fact]
+        public void NextStageWithEveryStageOfThePartClearedReturnsToTheList()
+        {
+            using var p = List(0, "1", "2");
+            p.Do("click Part0_0", "wait 1", "click StageBtn3");
+            Solve(p);
+            p.Do("click SuccessNextBtn", "wait 1");
+            Assert.Equal("List", Scene);
+        }
     }
 }
