@@ -150,7 +150,5 @@ public class BigMapListManager : MonoBehaviour
     public void UnlockBtnClick(int num)
     {
         SoundManager.GetInstance.playEFT(SoundManager.GetInstance.eft_BtnClick);
-        PlayerPrefs.SetInt(bigMapManager.bigMapKeySet[num + startNum] + "_Unlock", 1);
-        ListSettingStart(startNum / 5);
     }
 }

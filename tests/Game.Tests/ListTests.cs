@@ -189,12 +189,11 @@ namespace Game.Tests
 
             p.Do("click BookListBtn");
             Assert.True(Active("SlotUnlockBtn0") && !Active("SlotMoveBtn0"));
-            p.Do("click SlotUnlockBtn0", "click SlotUnlockBtn1");
-            Assert.Equal("Blue Star", Get<Text>("SlotName0").text);
-            Assert.True(Get<Image>("SlotQuestion1").enabled);
-            Assert.Equal("numSet7", Get<BigMapListManager>("ListPage").clearNumSetBox[1].curClearNum1.sprite.name);
+            // a slot's unlock is paid for, and nothing here can pay: it stays locked
+            p.Do("click SlotUnlockBtn0");
+            Assert.True(Active("SlotUnlockBtn0") && !Active("SlotMoveBtn0"));
 
-            p.Do("click SlotMoveBtn1", "wait 1");
+            p.Do("click BookNextBtn", "wait 1", "click BookNextBtn", "wait 1");
             Assert.Equal(2, Get<BigMapManager>("Book").curPageNum);
             p.Do("touch down 800 900", "touch up 300 900", "wait 1");
             Assert.Equal(3, Get<BigMapManager>("Book").curPageNum);

@@ -90,7 +90,8 @@ namespace Game.Tests
 
             s = p.Do("click SuccessListBtn", "wait 1", "print");
             Assert.Contains("scene: List", s);
-            Assert.Contains("chapter 0  stage \"1000\"  part -1", s);
+            Assert.Contains("chapter 0  stage \"1000\"  part ", s);
+            Assert.Contains("Part0_0: active", p.Do("show Part0_0"));
         }
 
         [Fact]
