@@ -9,17 +9,16 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce }
+    public enum Ease { Linear, OutSine, InQuad, OutQuad, InBack, OutBack, OutBounce }
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, FastBeyond360 }
 
     public abstract class Tween
     {
         internal object target;
-        internal float delay, duration, time, overshoot;
+        internal float delay, duration, time;
         internal int loops = 1;
         internal LoopType loopType;
-        internal Ease ease = Ease.OutQuad;
         internal bool relative, started, completed, killed, playing = true, autoKill = true;
         internal Sequence parent;
         internal TweenCallback onStart, onComplete;
@@ -203,10 +202,9 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (t != null) t.ease = ease; return t; }
-        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween { if (t != null) { t.ease = ease; t.overshoot = overshoot; } return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { return t; }
+        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween { return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t != null) t.delay = delay; return t; }
-        public static T SetLoops<T>(this T t, int loops) where T : Tween { return t.SetLoops(loops, LoopType.Restart); }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
             if (t != null) { t.loops = loops < 0 ? -1 : Math.Max(1, loops); t.loopType = loopType; }

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum DOTweenAnimationType { None, Move, LocalMove, Rotate, Scale, AnchorPos, Color, Fade, PunchPosition, PunchRotation, PunchScale, Text }
+    public enum DOTweenAnimationType { Move, LocalMove, Rotate, Scale, AnchorPos, Color, Fade, PunchPosition, PunchRotation, PunchScale, Text }
 
     public class DOTweenAnimation : MonoBehaviour
     {

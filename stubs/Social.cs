@@ -1,6 +1,6 @@
 // Stand-in for the engine's sign-in and achievements service (UnityEngine.Social,
 // UnityEngine.SocialPlatforms): no service exists here, so the local user never authenticates,
-// Authenticate and ReportProgress answer false, and opening the achievements panel is only counted.
+// Authenticate and ReportProgress answer false, and opening the achievements panel does nothing.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -30,8 +30,6 @@ namespace UnityEngine
 {
     public static class Social
     {
-        public static int achievementsUIShownCount;
-
         public static ILocalUser localUser { get; } = new LocalUser();
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
@@ -41,7 +39,6 @@ namespace UnityEngine
 
         public static void ShowAchievementsUI()
         {
-            achievementsUIShownCount++;
         }
     }
 }

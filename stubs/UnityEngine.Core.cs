@@ -15,36 +15,17 @@ namespace UnityEngine
         public string name;
         static int nextId = 1;
         readonly int id = nextId++;
-        public int GetInstanceID() => id;
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
         public override int GetHashCode() => id;
         public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)EngineHost.Clone(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T c = (T)EngineHost.Clone(original, null, false);
-            Transform t = c is GameObject g ? g.transform : (c as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return c;
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T c = (T)EngineHost.Clone(original, parent, false);
-            Transform t = c is GameObject g ? g.transform : (c as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return c;
-        }
         public static void Destroy(Object obj) { if (!IsNull(obj)) EngineHost.pendingDestroy.Add(obj); }
-        public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineHost.timedDestroy.Add((Time.time + t, obj)); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject g = target as GameObject ?? (target as Component)?.gameObject;
@@ -65,12 +46,6 @@ namespace UnityEngine
         public int layer;
         public Transform transform => (Transform)components[0];
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] types) : this(name, false)
-        {
-            foreach (Type t in types) AddComponent(t);
-        }
         internal GameObject(string name, bool rect)
         {
             this.name = name;
@@ -81,7 +56,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => !destroyed && !asset && activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -102,14 +76,8 @@ namespace UnityEngine
             return c;
         }
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type t) => components.FirstOrDefault(t.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
-        public static GameObject Find(string name) => EngineHost.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        public static GameObject FindWithTag(string tag) => EngineHost.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -118,20 +86,9 @@ namespace UnityEngine
         public GameObject gameObject { get => go; internal set => go = value; }
         public Transform transform => go.transform;
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type t) => go.GetComponent(t);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent) { T c = t.go.GetComponent<T>(); if (c != null) return c; }
-            return default;
-        }
     }
-
-    public enum Space { World, Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -144,22 +101,12 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-        public void SetSiblingIndex(int i)
-        {
-            if (parentT == null) return;
-            parentT.children.Remove(this);
-            parentT.children.Insert(Math.Min(Math.Max(i, 0), parentT.children.Count), this);
-        }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
         public Transform Find(string n)
         {
             foreach (Transform c in children) if (c.go.name == n) return c;
             return null;
         }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -211,18 +158,10 @@ namespace UnityEngine
                 return new Matrix4x4 { scale = inv, offset = -Vector3.Scale(p, inv) };
             }
         }
-        public Matrix4x4 localToWorldMatrix => new Matrix4x4 { scale = lossyScale, offset = position };
-        public Vector3 up => Vector3.up;
-        public Vector3 right => Vector3.right;
         public Vector3 forward => Vector3.forward;
-        public void Translate(Vector3 v) { position += v; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 e) { localRot = localRot * Quaternion.Euler(e); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
         internal void Walk(Action<Transform> f) { f(this); foreach (Transform c in children.ToList()) c.Walk(f); }
-        public new T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public new T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
             Collect(list, includeInactive);
@@ -242,15 +181,6 @@ namespace UnityEngine
         public Vector2 sizeDelta;
         // anchors sit at the parent's pivot in this stand-in, so the anchored position is the local one
         public Vector2 anchoredPosition { get => localPos; set => localPos = new Vector3(value.x, value.y, localPos.z); }
-        public Vector3 anchoredPosition3D { get => localPos; set => localPos = value; }
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-        public Vector2 offsetMin { get => anchoredPosition - sizeDelta / 2; set { } }
-        public Vector2 offsetMax { get => anchoredPosition + sizeDelta / 2; set { } }
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;
-        }
-        public enum Axis { Horizontal, Vertical }
         // the rectangle on the screen: UI lives on an overlay canvas whose units are screen pixels
         public Rect ScreenRect()
         {
@@ -273,7 +203,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour m && go.activeInHierarchy && m.awoken) EngineHost.Send(m, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => enabledFlag && go.activeInHierarchy;
     }
 
     public class YieldInstruction { }
@@ -283,27 +212,14 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-    }
-    public sealed class WaitUntil : YieldInstruction
-    {
-        internal Func<bool> pred;
-        public WaitUntil(Func<bool> predicate) { pred = predicate; }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal IEnumerator root;
         internal object waiting;
         internal float resumeAt;
         internal bool done;
-        internal string methodName;
     }
 
     public class MonoBehaviour : Behaviour
@@ -314,17 +230,10 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            var c = new Coroutine { owner = this, root = routine };
+            var c = new Coroutine { owner = this };
             c.stack.Push(routine);
             routines.Add(c);
             EngineHost.Advance(c);
-            return c;
-        }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = EngineHost.FindMethod(GetType(), methodName);
-            Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, null));
-            c.methodName = methodName;
             return c;
         }
         public void StopCoroutine(Coroutine routine)
@@ -333,20 +242,8 @@ namespace UnityEngine
             routine.done = true;
             routines.Remove(routine);
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in routines.Where(c => c.root == routine).ToList()) StopCoroutine(c);
-        }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in routines.Where(c => c.methodName == methodName).ToList()) StopCoroutine(c);
-        }
         public void StopAllCoroutines() { foreach (Coroutine c in routines.ToList()) StopCoroutine(c); }
         public void Invoke(string methodName, float time) { invokes.Add((Time.time + time, methodName)); }
-        public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking(string methodName) => invokes.Any(i => i.method == methodName);
-        public static void print(object message) { Debug.Log(message); }
     }
 
     /// <summary>The engine player's side: frames, scene loading and object bookkeeping, driven by the host.</summary>
@@ -354,7 +251,6 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
-        internal static readonly List<(float at, Object obj)> timedDestroy = new List<(float, Object)>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> awakeQueue = new List<MonoBehaviour>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -362,7 +258,6 @@ namespace UnityEngine
         public static readonly Dictionary<string, Action> SceneBuilders = new Dictionary<string, Action>();
         public static readonly List<string> Log = new List<string>();
         public static bool QuitRequested;
-        public static int FrameCount;
         internal static string pendingScene;
         internal static AsyncOperation pendingOp;
 
@@ -376,9 +271,9 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
-            objects.Clear(); behaviours.Clear(); awakeQueue.Clear(); pendingDestroy.Clear(); timedDestroy.Clear();
+            objects.Clear(); behaviours.Clear(); awakeQueue.Clear(); pendingDestroy.Clear();
             DG.Tweening.TweenRunner.KillAll();
-            Time.time = 0; FrameCount = 0; pendingScene = null; pendingOp = null; QuitRequested = false; loading = 0;
+            Time.time = 0; pendingScene = null; pendingOp = null; QuitRequested = false; loading = 0;
             SceneManagement.SceneManager.active = new SceneManagement.Scene("");
             Input.Reset();
             Log.Clear(); Errors.Clear();
@@ -467,7 +362,6 @@ namespace UnityEngine
         {
             Time.deltaTime = 1f / 60f;
             Time.time += Time.deltaTime;
-            FrameCount++;
             foreach (MonoBehaviour m in behaviours.ToList())
                 if (Live(m) && !m.started) { m.started = true; Send(m, "Start"); }
             foreach (MonoBehaviour m in behaviours.ToList())
@@ -487,11 +381,9 @@ namespace UnityEngine
             foreach (MonoBehaviour m in behaviours.ToList())
                 foreach (Coroutine c in m.routines.ToList())
                     if (!c.done && c.waiting is WaitForEndOfFrame) { c.waiting = null; Advance(c); }
-            foreach (var td in timedDestroy.Where(x => x.at <= Time.time).ToList()) { timedDestroy.Remove(td); pendingDestroy.Add(td.obj); }
             FlushDestroy();
             Input.EndFrame();
-            if (pendingOp != null && pendingOp.allowSceneActivation) { string n = pendingOp.sceneName; AsyncOperation op = pendingOp; pendingOp = null; LoadNow(n); op.isDone = true; op.progress = 1f; }
-            else if (pendingOp != null) pendingOp.progress = 0.9f;
+            if (pendingOp != null && pendingOp.allowSceneActivation) { string n = pendingOp.sceneName; AsyncOperation op = pendingOp; pendingOp = null; LoadNow(n); op.isDone = true; }
             if (pendingScene != null) { string n = pendingScene; pendingScene = null; LoadNow(n); }
         }
 
@@ -500,10 +392,9 @@ namespace UnityEngine
             switch (c.waiting)
             {
                 case null: return true;
-                case WaitForSeconds _: case WaitForSecondsRealtime _: return Time.time + 1e-4f >= c.resumeAt;
+                case WaitForSeconds _: return Time.time + 1e-4f >= c.resumeAt;
                 case Coroutine inner: return inner.done;
                 case AsyncOperation op: return op.isDone;
-                case WaitUntil w: return w.pred();
                 default: return true;
             }
         }
@@ -529,7 +420,6 @@ namespace UnityEngine
                 if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
                 c.waiting = y;
                 if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
-                if (y is WaitForSecondsRealtime wr) c.resumeAt = Time.time + wr.seconds;
                 if (y is Coroutine inner && inner.done) continue;
                 break;
             }

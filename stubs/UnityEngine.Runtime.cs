@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's runtime services (UnityEngine, UnityEngine.SceneManagement,
-// UnityEngine.iOS): time, input, application, screen, PlayerPrefs kept in a file, logging,
+// Stand-in for the Unity engine's runtime services (UnityEngine, UnityEngine.SceneManagement):
+// time, input, application, screen, PlayerPrefs kept in a file, logging,
 // resources and textures (PNG through StbImageSharp), sprites and renderers, the orthographic
 // camera, box-collider raycasts, audio without a device, the animator, and scene loading
 // through the builders that the host registers.
@@ -14,35 +14,25 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 
     public static class Time
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; } = 1f / 60f;
-        public static float unscaledDeltaTime => deltaTime;
-        public static float timeScale = 1f;
-        public static int frameCount => EngineHost.FrameCount;
     }
 
     public static class Debug
     {
         public static void Log(object message) { EngineHost.Log.Add(message?.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log("error: " + message); }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { Escape }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
     }
 
@@ -52,13 +42,11 @@ namespace UnityEngine
         static bool mouseHeld, mouseDown, mouseUp;
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; private set; }
-        public static bool multiTouchEnabled = true;
 
         /// <summary>The host's side: finger 0 or 1 goes down, moves or lifts at a screen point; finger 0 is mirrored as mouse button 0.</summary>
         public static void SetTouch(int finger, TouchPhase phase, Vector2 pos)
         {
-            Vector2 last = fingers[finger]?.position ?? pos;
-            fingers[finger] = new Touch { fingerId = finger, position = pos, deltaPosition = pos - last, phase = phase };
+            fingers[finger] = new Touch { position = pos, phase = phase };
             if (finger != 0) return;
             mousePosition = pos;
             if (phase == TouchPhase.Began) { mouseHeld = true; mouseDown = true; }
@@ -75,7 +63,7 @@ namespace UnityEngine
                 if (fingers[i] == null) continue;
                 Touch t = fingers[i].Value;
                 if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) fingers[i] = null;
-                else { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; fingers[i] = t; }
+                else { t.phase = TouchPhase.Stationary; fingers[i] = t; }
             }
         }
         internal static void Reset() { fingers[0] = fingers[1] = null; mouseHeld = mouseDown = mouseUp = false; keysDown.Clear(); }
@@ -88,20 +76,17 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
-    public enum SystemLanguage { Afrikaans, Chinese, English, French, German, Japanese, Korean, Russian, Spanish, Unknown }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { OSXPlayer, WindowsEditor, IPhonePlayer, Android }
+    public enum SystemLanguage { English, French, German, Japanese, Korean, Russian, Spanish }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static NetworkReachability internetReachability = NetworkReachability.NotReachable;
-        public static string lastOpenedURL;
         public static void Quit() { EngineHost.QuitRequested = true; PlayerPrefs.Save(); }
-        public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("open url: " + url); }
-        public static bool isPlaying => true;
-        public static int targetFrameRate = 60;
+        public static void OpenURL(string url) { Debug.Log("open url: " + url); }
     }
 
     public static class Screen
@@ -109,10 +94,7 @@ namespace UnityEngine
         public static int width = 1080;
         public static int height = 1920;
         public static float dpi = 320f;
-        public static int sleepTimeout;
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class PlayerPrefs
     {
@@ -136,13 +118,9 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Store.ContainsKey(key);
         public static void DeleteKey(string key) { Store.Remove(key); }
-        public static void DeleteAll() { Store.Clear(); }
         public static void SetInt(string key, int value) { Store[key] = value.ToString(CultureInfo.InvariantCulture); }
         public static int GetInt(string key, int defaultValue = 0) =>
             Store.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
-        public static void SetFloat(string key, float value) { Store[key] = value.ToString("R", CultureInfo.InvariantCulture); }
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            Store.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
         public static void SetString(string key, string value) { Store[key] = value ?? ""; }
         public static string GetString(string key, string defaultValue = "") => Store.TryGetValue(key, out string v) ? v : defaultValue;
         public static void Save()
@@ -176,7 +154,7 @@ namespace UnityEngine
     }
 
     public enum TextureWrapMode { Repeat, Clamp }
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum FilterMode { Point, Bilinear }
     public enum SpritePackingMode { Tight, Rectangle }
 
     public class Texture2D : Object
@@ -209,7 +187,6 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Rect textureRect => rect;
-        public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public bool packed => false;
         public SpritePackingMode packingMode => SpritePackingMode.Rectangle;
@@ -217,34 +194,25 @@ namespace UnityEngine
         /// <summary>A named blank sprite, standing for art the scene file would hold.</summary>
         public Sprite(string name) { this.name = name; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name + "[" + rect.x + "," + rect.y + "]" };
+            new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture?.name + "[" + rect.x + "," + rect.y + "]" };
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
-        public string sortingLayerName;
         public Matrix4x4 worldToLocalMatrix => transform.worldToLocalMatrix;
-        public Matrix4x4 localToWorldMatrix => transform.localToWorldMatrix;
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
-
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
         public int fontSize;
-        public float characterSize = 1f;
-        public TextAnchor anchor;
     }
 
     public class Collider : Component
@@ -262,8 +230,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Transform transform => collider?.transform;
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -281,7 +247,7 @@ namespace UnityEngine
                     Vector3 half = new Vector3(Math.Abs(b.size.x * s.x), Math.Abs(b.size.y * s.y), Math.Abs(b.size.z * s.z)) / 2;
                     if (!Slab(ray, c - half, c + half, out float d) || d > maxDistance || d >= best) continue;
                     best = d;
-                    hit = new RaycastHit { collider = b, point = ray.GetPoint(d), distance = d };
+                    hit = new RaycastHit { collider = b };
                 }
             return hit.collider != null;
         }
@@ -304,9 +270,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
-        public Color backgroundColor;
         public static Camera main => EngineHost.AllObjects.Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
             .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
         float Unit => 2f * orthographicSize / Screen.height;
@@ -328,7 +292,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public AudioClip() { }
         /// <summary>A named clip, standing for the sound file the scene would hold (there is no sound device).</summary>
         public AudioClip(string name) { this.name = name; }
     }
@@ -337,25 +300,18 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop, mute, playOnAwake;
+        public bool loop, mute;
         public bool isPlaying { get; private set; }
         /// <summary>The effects played since the host last read them.</summary>
         public static readonly List<string> EffectsPlayed = new List<string>();
         public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip c) { if (c != null && volume > 0 && !mute) EffectsPlayed.Add(c.name); }
-        public void PlayOneShot(AudioClip c, float scale) { PlayOneShot(c); }
     }
 
     public class Animator : Behaviour
     {
         public string state;
-        public float speed = 1f;
         public void Play(string stateName) { state = stateName; }
-        public void Play(string stateName, int layer) { state = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
-        public void SetTrigger(string name) { state = name; }
-        public void SetBool(string name, bool v) { if (v) state = name; }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -363,7 +319,6 @@ namespace UnityEngine
         internal string sceneName;
         public bool allowSceneActivation = true;
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
     }
 }
 
@@ -373,10 +328,7 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; }
         public Scene(string name) { this.name = name; }
-        public bool IsValid() => name != null;
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     public static class SceneManager
     {
@@ -384,21 +336,11 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => active;
         // the engine loads a scene at the end of the frame that asked for it
         public static void LoadScene(string sceneName) { EngineHost.pendingScene = sceneName; }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            var op = new AsyncOperation { sceneName = sceneName, progress = 0.1f };
+            var op = new AsyncOperation { sceneName = sceneName };
             EngineHost.pendingOp = op;
             return op;
         }
-    }
-}
-
-namespace UnityEngine.iOS
-{
-    public static class Device
-    {
-        public static void RequestStoreReview() { Debug.Log("store review requested"); }
-        public static string systemVersion => "";
     }
 }

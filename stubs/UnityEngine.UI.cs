@@ -21,7 +21,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> persistent = new List<UnityAction>();
         readonly List<UnityAction> runtime = new List<UnityAction>();
         public void AddListener(UnityAction call) { runtime.Add(call); }
-        public void RemoveListener(UnityAction call) { runtime.Remove(call); }
         public void RemoveAllListeners() { runtime.Clear(); }
         /// <summary>A call the scene file holds (kept by RemoveAllListeners, as in the engine).</summary>
         public void AddPersistentListener(UnityAction call) { persistent.Add(call); }
@@ -48,7 +47,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -61,8 +59,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public Vector2 position;
-        public Vector2 delta;
-        public int pointerId;
         public GameObject pointerPress;
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
@@ -70,7 +66,6 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public Vector2 screenPosition;
     }
 
     public class EventSystem : Behaviour
@@ -92,7 +87,7 @@ namespace UnityEngine.EventSystems
                     if (gr != null && gr.enabled && gr.raycastTarget && rt.ScreenRect().Contains(eventData.position)) hits.Add(t.gameObject);
                 });
             hits.Reverse();   // later in the hierarchy is drawn on top
-            raycastResults.AddRange(hits.Select(g => new RaycastResult { gameObject = g, screenPosition = eventData.position }));
+            raycastResults.AddRange(hits.Select(g => new RaycastResult { gameObject = g }));
         }
 
         /// <summary>Whether the pointer (mouse -1 or finger 0) is over a UI object.</summary>
@@ -118,15 +113,14 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        public enum Type { Simple, Filled }
+        public enum FillMethod { Horizontal, Vertical }
         public Sprite sprite;
         public FillMethod fillMethod;
         public Type type;
         float fill = 1f;
         // the engine keeps the fill between 0 and 1
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
-        public bool preserveAspect;
         public void SetNativeSize()
         {
             if (sprite?.texture != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
@@ -136,13 +130,11 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
-        public TextAnchor alignment;
     }
 
     public struct SpriteState
     {
-        public Sprite highlightedSprite, pressedSprite, disabledSprite, selectedSprite;
+        public Sprite pressedSprite;
     }
 
     public class Selectable : Behaviour
