@@ -11,27 +11,57 @@ namespace DG.Tweening
 {
     public enum DOTweenAnimationType { Move, LocalMove, Rotate, Scale, AnchorPos, Color, Fade, PunchPosition, PunchRotation, PunchScale, Text }
 
-    public class DOTweenAnimation : MonoBehaviour
+    // What the two components share: the tween's settings, autoplay, and playing or restarting it.
+    public abstract class DOTweenComponent : MonoBehaviour
     {
-        public DOTweenAnimationType animationType = DOTweenAnimationType.Move;
         public float duration = 1, delay;
         public Ease easeType = Ease.OutQuad;
         public int loops = 1;
         public LoopType loopType = LoopType.Restart;
         public bool isRelative, autoPlay = true;
-        public float endValueFloat;
-        public Vector3 endValueV3;
-        public Color endValueColor = new Color(1, 1, 1, 1);
-        public string endValueString = "";
         public UnityEvent onStart = new UnityEvent(), onComplete = new UnityEvent();
         public Tween tween;
 
         void Start() { if (autoPlay && tween == null) Create(); }
         void OnDestroy() { if (tween != null) tween.Kill(); }
 
+        // the component's own tween, before the shared settings
+        protected abstract Tween Build();
+
         void Create()
         {
             if (tween != null) tween.Kill();
+            tween = Build();
+            if (tween == null) return;
+            tween.SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType).SetRelative(isRelative)
+              .OnStart(() => onStart.Invoke()).OnComplete(() => onComplete.Invoke());
+            tween.autoKill = false;
+        }
+
+        public void DOPlay()
+        {
+            if (tween == null || tween.killed) Create();
+            else { tween.playing = true; TweenRunner.Add(tween); }
+        }
+
+        // fromHere: a relative tween is built again from the object's current state.
+        public void DORestart(bool fromHere = false)
+        {
+            if ((fromHere && isRelative) || tween == null || tween.killed) Create();
+            else tween.Restart();
+        }
+    }
+
+    public class DOTweenAnimation : DOTweenComponent
+    {
+        public DOTweenAnimationType animationType = DOTweenAnimationType.Move;
+        public float endValueFloat;
+        public Vector3 endValueV3;
+        public Color endValueColor = new Color(1, 1, 1, 1);
+        public string endValueString = "";
+
+        protected override Tween Build()
+        {
             Transform t = transform;
             Graphic g = GetComponent<Graphic>();
             SpriteRenderer sr = GetComponent<SpriteRenderer>();
@@ -59,63 +89,18 @@ namespace DG.Tweening
                     if (txt != null) tw = txt.DOText(endValueString, duration);
                     break;
             }
-            tween = tw;
-            if (tw == null) return;
-            tw.SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType).SetRelative(isRelative)
-              .OnStart(() => onStart.Invoke()).OnComplete(() => onComplete.Invoke());
-            tw.autoKill = false;
-        }
-
-        public void DOPlay()
-        {
-            if (tween == null || tween.killed) Create();
-            else { tween.playing = true; TweenRunner.Add(tween); }
-        }
-
-        // fromHere: a relative tween is built again from the object's current state.
-        public void DORestart(bool fromHere = false)
-        {
-            if ((fromHere && isRelative) || tween == null || tween.killed) Create();
-            else tween.Restart();
+            return tw;
         }
     }
 
     // Moves the object from where it is through the waypoints (world positions, or local ones when
     // isLocal; offsets from the start when isRelative), at an even speed along the whole path.
-    public class DOTweenPath : MonoBehaviour
+    public class DOTweenPath : DOTweenComponent
     {
         public List<Vector3> wps = new List<Vector3>();
-        public float duration = 1, delay;
-        public Ease easeType = Ease.OutQuad;
-        public int loops = 1;
-        public LoopType loopType = LoopType.Restart;
-        public bool isLocal, isRelative, autoPlay = true;
-        public UnityEvent onStart = new UnityEvent(), onComplete = new UnityEvent();
-        public Tween tween;
+        public bool isLocal;
 
-        void Start() { if (autoPlay && tween == null) Create(); }
-        void OnDestroy() { if (tween != null) tween.Kill(); }
-
-        void Create()
-        {
-            if (tween != null) tween.Kill();
-            tween = TweenRunner.Add(new PathTween { target = transform, owner = this, duration = duration, relative = isRelative })
-                .SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType)
-                .OnStart(() => onStart.Invoke()).OnComplete(() => onComplete.Invoke());
-            tween.autoKill = false;
-        }
-
-        public void DOPlay()
-        {
-            if (tween == null || tween.killed) Create();
-            else { tween.playing = true; TweenRunner.Add(tween); }
-        }
-
-        public void DORestart(bool fromHere = false)
-        {
-            if ((fromHere && isRelative) || tween == null || tween.killed) Create();
-            else tween.Restart();
-        }
+        protected override Tween Build() => TweenRunner.Add(new PathTween { target = transform, owner = this, duration = duration });
 
         sealed class PathTween : Tween
         {
