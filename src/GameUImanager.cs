@@ -1119,7 +1119,7 @@ public class GameUImanager : MonoBehaviour
     IEnumerator _FailPanelOn()
     {
         // The panel blocks input and fades from clear to black at 200/255 alpha over one second.
-        // It also makes Update ignore the Escape key.
+        // It also keeps the Escape key in Update from opening the option bar.
         noTouchPanel.SetActive(true);
         noTouchPanel.GetComponent<Image>().color = new Color(0, 0, 0, 0);
         noTouchPanel.GetComponent<Image>().DOColor(new Color32(0, 0, 0, 200), 1f);

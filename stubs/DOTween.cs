@@ -256,8 +256,6 @@ namespace DG.Tweening
         }
 
         static Tweener Punch(Tweener tw, int vibrato) { tw.kind = 1; tw.count = Math.Max(1, vibrato); return tw; }
-        public static Tweener DOPunchPosition(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1, bool snapping = false)
-        { return Punch(To(t, () => A(t.localPosition), v => t.localPosition = V3(v), A(punch), duration, snapping), vibrato); }
         public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1)
         { return Punch(To(t, () => A(t.localScale), v => t.localScale = V3(v), A(punch), duration), vibrato); }
         public static Tweener DOPunchRotation(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1)

@@ -5,21 +5,18 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum DOTweenAnimationType { Move, LocalMove, Rotate, Scale, AnchorPos, Color, Fade, PunchPosition, PunchRotation, PunchScale, Text }
+    public enum DOTweenAnimationType { LocalMove }
 
     // What the two components share: the tween's settings, autoplay, and playing or restarting it.
     public abstract class DOTweenComponent : MonoBehaviour
     {
-        public float duration = 1, delay;
+        public float duration = 1;
         public Ease easeType = Ease.OutQuad;
-        public int loops = 1;
-        public LoopType loopType = LoopType.Restart;
-        public bool isRelative, autoPlay = true;
-        public UnityEvent onStart = new UnityEvent(), onComplete = new UnityEvent();
+        public bool autoPlay = true;
+        public UnityEvent onComplete = new UnityEvent();
         public Tween tween;
 
         void Start() { if (autoPlay && tween == null) Create(); }
@@ -33,8 +30,7 @@ namespace DG.Tweening
             if (tween != null) tween.Kill();
             tween = Build();
             if (tween == null) return;
-            tween.SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType).SetRelative(isRelative)
-              .OnStart(() => onStart.Invoke()).OnComplete(() => onComplete.Invoke());
+            tween.SetEase(easeType).OnComplete(() => onComplete.Invoke());
             tween.autoKill = false;
         }
 
@@ -44,57 +40,30 @@ namespace DG.Tweening
             else { tween.playing = true; TweenRunner.Add(tween); }
         }
 
-        // fromHere: a relative tween is built again from the object's current state.
         public void DORestart(bool fromHere = false)
         {
-            if ((fromHere && isRelative) || tween == null || tween.killed) Create();
+            if (tween == null || tween.killed) Create();
             else tween.Restart();
         }
     }
 
     public class DOTweenAnimation : DOTweenComponent
     {
-        public DOTweenAnimationType animationType = DOTweenAnimationType.Move;
-        public float endValueFloat;
+        public DOTweenAnimationType animationType = DOTweenAnimationType.LocalMove;
         public Vector3 endValueV3;
-        public Color endValueColor = new Color(1, 1, 1, 1);
-        public string endValueString = "";
 
         protected override Tween Build()
         {
-            Transform t = transform;
-            Graphic g = GetComponent<Graphic>();
-            SpriteRenderer sr = GetComponent<SpriteRenderer>();
-            Tweener tw = null;
             switch (animationType)
             {
-                case DOTweenAnimationType.Move: tw = t.DOMove(endValueV3, duration); break;
-                case DOTweenAnimationType.LocalMove: tw = t.DOLocalMove(endValueV3, duration); break;
-                case DOTweenAnimationType.Rotate: tw = t.DORotate(endValueV3, duration); break;
-                case DOTweenAnimationType.Scale: tw = t.DOScale(endValueV3, duration); break;
-                case DOTweenAnimationType.AnchorPos:
-                    if (t is RectTransform rt) tw = rt.DOAnchorPos(new Vector2(endValueV3.x, endValueV3.y), duration);
-                    break;
-                case DOTweenAnimationType.Color:
-                    if (g != null) tw = g.DOColor(endValueColor, duration); else if (sr != null) tw = sr.DOColor(endValueColor, duration);
-                    break;
-                case DOTweenAnimationType.Fade:
-                    if (g != null) tw = g.DOFade(endValueFloat, duration); else if (sr != null) tw = sr.DOFade(endValueFloat, duration);
-                    break;
-                case DOTweenAnimationType.PunchPosition: tw = t.DOPunchPosition(endValueV3, duration); break;
-                case DOTweenAnimationType.PunchRotation: tw = t.DOPunchRotation(endValueV3, duration); break;
-                case DOTweenAnimationType.PunchScale: tw = t.DOPunchScale(endValueV3, duration); break;
-                case DOTweenAnimationType.Text:
-                    Text txt = GetComponent<Text>();
-                    if (txt != null) tw = txt.DOText(endValueString, duration);
-                    break;
+                case DOTweenAnimationType.LocalMove: return transform.DOLocalMove(endValueV3, duration);
             }
-            return tw;
+            return null;
         }
     }
 
     // Moves the object from where it is through the waypoints (world positions, or local ones when
-    // isLocal; offsets from the start when isRelative), at an even speed along the whole path.
+    // isLocal), at an even speed along the whole path.
     public class DOTweenPath : DOTweenComponent
     {
         public List<Vector3> wps = new List<Vector3>();
@@ -121,17 +90,15 @@ namespace DG.Tweening
                 pts.Add(s); dist.Add(0);
                 foreach (var w in owner.wps)
                 {
-                    Vector3 q = relative ? new Vector3(s.x + w.x, s.y + w.y, s.z + w.z) : w;
                     Vector3 l = pts[pts.Count - 1];
-                    float dx = q.x - l.x, dy = q.y - l.y, dz = q.z - l.z;
+                    float dx = w.x - l.x, dy = w.y - l.y, dz = w.z - l.z;
                     dist.Add(dist[dist.Count - 1] + (float)Math.Sqrt(dx * dx + dy * dy + dz * dz));
-                    pts.Add(q);
+                    pts.Add(w);
                 }
             }
 
             internal override void Apply(float p, int loop)
             {
-                if (loopType == LoopType.Yoyo && loop % 2 == 1) p = 1 - p;
                 float total = dist[dist.Count - 1], d = p * total;
                 Vector3 v = pts[pts.Count - 1];
                 for (int i = 1; i < pts.Count; i++)
@@ -141,11 +108,6 @@ namespace DG.Tweening
                     Vector3 a = pts[i - 1], b = pts[i];
                     v = new Vector3(a.x + (b.x - a.x) * f, a.y + (b.y - a.y) * f, a.z + (b.z - a.z) * f);
                     break;
-                }
-                if (loopType == LoopType.Incremental && loop > 0)
-                {
-                    Vector3 a = pts[0], b = pts[pts.Count - 1];
-                    v = new Vector3(v.x + (b.x - a.x) * loop, v.y + (b.y - a.y) * loop, v.z + (b.z - a.z) * loop);
                 }
                 Pos = v;
             }

@@ -357,7 +357,7 @@ namespace UnityEngine
 
         static bool Live(MonoBehaviour m) => !m.destroyed && m.awoken && m.enabledFlag && m.go.activeInHierarchy;
 
-        /// <summary>Runs one frame of 1/60 s: Start, Update, coroutines, Invoke, tweens, LateUpdate, end of frame, destroys, scene loads.</summary>
+        /// <summary>Runs one frame of 1/60 s: Start, Update, tweens (DOTween updates during Update), coroutines, Invoke, LateUpdate, end of frame, destroys, scene loads.</summary>
         public static void Step()
         {
             Time.deltaTime = 1f / 60f;
@@ -366,6 +366,7 @@ namespace UnityEngine
                 if (Live(m) && !m.started) { m.started = true; Send(m, "Start"); }
             foreach (MonoBehaviour m in behaviours.ToList())
                 if (Live(m) && m.started) Send(m, "Update");
+            DG.Tweening.TweenRunner.Update(Time.deltaTime);
             foreach (MonoBehaviour m in behaviours.ToList())
             {
                 if (m.destroyed) continue;
@@ -375,7 +376,6 @@ namespace UnityEngine
                     if (inv.at <= Time.time + 1e-4f && m.invokes.Remove(inv) && Live(m))
                         Send(m, inv.method);
             }
-            DG.Tweening.TweenRunner.Update(Time.deltaTime);
             foreach (MonoBehaviour m in behaviours.ToList())
                 if (Live(m) && m.started) Send(m, "LateUpdate");
             foreach (MonoBehaviour m in behaviours.ToList())
@@ -383,7 +383,7 @@ namespace UnityEngine
                     if (!c.done && c.waiting is WaitForEndOfFrame) { c.waiting = null; Advance(c); }
             FlushDestroy();
             Input.EndFrame();
-            if (pendingOp != null && pendingOp.allowSceneActivation) { string n = pendingOp.sceneName; AsyncOperation op = pendingOp; pendingOp = null; LoadNow(n); op.isDone = true; }
+            if (pendingOp != null && pendingOp.allowSceneActivation) { string n = pendingOp.sceneName; pendingOp = null; LoadNow(n); }
             if (pendingScene != null) { string n = pendingScene; pendingScene = null; LoadNow(n); }
         }
 
@@ -394,7 +394,6 @@ namespace UnityEngine
                 case null: return true;
                 case WaitForSeconds _: return Time.time + 1e-4f >= c.resumeAt;
                 case Coroutine inner: return inner.done;
-                case AsyncOperation op: return op.isDone;
                 default: return true;
             }
         }

@@ -78,7 +78,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform { OSXPlayer, WindowsEditor, IPhonePlayer, Android }
     public enum SystemLanguage { English, French, German, Japanese, Korean, Russian, Spanish }
-    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork }
 
     public static class Application
     {
@@ -300,12 +300,12 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop, mute;
+        public bool loop;
         public bool isPlaying { get; private set; }
         /// <summary>The effects played since the host last read them.</summary>
         public static readonly List<string> EffectsPlayed = new List<string>();
         public void Play() { isPlaying = clip != null; }
-        public void PlayOneShot(AudioClip c) { if (c != null && volume > 0 && !mute) EffectsPlayed.Add(c.name); }
+        public void PlayOneShot(AudioClip c) { if (c != null && volume > 0) EffectsPlayed.Add(c.name); }
     }
 
     public class Animator : Behaviour
@@ -318,7 +318,6 @@ namespace UnityEngine
     {
         internal string sceneName;
         public bool allowSceneActivation = true;
-        public bool isDone { get; internal set; }
     }
 }
 

@@ -149,10 +149,10 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        /// <summary>The engine's click: only an active, enabled and interactable button calls its listeners.</summary>
+        /// <summary>The engine's click: only an active, enabled and interactable button whose graphic takes touches calls its listeners.</summary>
         public bool Press()
         {
-            if (!interactable || !enabled || !gameObject.activeInHierarchy) return false;
+            if (!interactable || !enabled || !gameObject.activeInHierarchy || (targetGraphic != null && !targetGraphic.raycastTarget)) return false;
             onClick.Invoke();
             return true;
         }
