@@ -32,6 +32,7 @@ namespace Host
             GameObject storyBtn = Btn("StoryBookBtn", canvas, 980, 1800, 150, 150, lm.OpenStoryBook).gameObject;
             lm.storyBookBtnObj = storyBtn;
             Btn("BackBtn", canvas, 100, 1800, 150, 150, lm.backBtnClick);
+            Add<BuyNoAdsItem>(Btn("NoAdsBtn", canvas, 980, 1620, 150, 150, lm.BuyNoAdsItem).gameObject);
 
             CharacterMove character = Add<CharacterMove>(Btn("Character", canvas, 0, 0, 80, 80).gameObject, c =>
             {

@@ -37,6 +37,7 @@ namespace Host
             Image hand = UiImage("Hand", centre, 0, 250, 300, 300);
             mm.handRect = hand.rectTransform; mm.handImg = hand;
             mm.GrovesEftObj = Inactive(Ui("GrovesEft", hand.transform));
+            Fill(Add<ItemEft>(mm.GrovesEftObj), mm.GrovesEftObj.transform, 4);
             mm.ringItem = Inactive(UiImage("RingItem", hand.transform, -60, 0, 80, 80).gameObject);
             mm.braceletItem = Inactive(UiImage("BraceletItem", hand.transform, 60, 0, 80, 80).gameObject);
             mm.GrovesItemImg = new Sprite("GrovesItem");

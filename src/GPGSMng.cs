@@ -98,6 +98,8 @@ public class GPGSMng : Singleton<GPGSMng>
         if (!PlayerPrefs.HasKey("AdOff"))
         {
             Ads.Interstitial.Show();
+            Singleton<DataBase>.GetInstance.adClearCount = 0;
+            Singleton<DataBase>.GetInstance.adTimeCount = 0;
         }
     }
 }
