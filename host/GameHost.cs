@@ -20,11 +20,15 @@ namespace Host
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         public bool Quit => EngineHost.QuitRequested;
 
-        public void Boot(string prefsFile, string language = null, string scene = null, int chapter = 0)
+        /// <summary>Boots on the given device: a phone (Android unless told) with data on unless offline.</summary>
+        public void Boot(string prefsFile, string language = null, string scene = null, int chapter = 0,
+            RuntimePlatform platform = RuntimePlatform.Android, bool offline = false)
         {
             EngineHost.Reset();
             PlayerPrefs.UseFile(prefsFile);
             Application.systemLanguage = language == null ? SystemLanguage.English : Enum.Parse<SystemLanguage>(language, true);
+            Application.platform = platform;
+            Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaCarrierDataNetwork;
             Scenes.Register();
             EngineHost.BeginBuild();
             Scenes.Persistent();

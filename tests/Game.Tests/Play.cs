@@ -15,10 +15,10 @@ namespace Game.Tests
         public readonly GameHost Host = new GameHost();
         public readonly string Prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".txt");
 
-        public Play(string scene = null, Action<Play> before = null)
+        public Play(string scene = null, Action<Play> before = null, RuntimePlatform platform = RuntimePlatform.Android)
         {
             before?.Invoke(this);
-            Host.Boot(Prefs, null, scene);
+            Host.Boot(Prefs, null, scene, 0, platform);
         }
 
         /// <summary>Runs the command lines; a script exception fails the test.</summary>

@@ -153,11 +153,8 @@ namespace Game.Tests
             using (var p = WithPrefs("FirstStart 3"))
                 Assert.Contains("not signed in, achievements panel not shown", p.Do("wait 1", "click AchievementBtn", "print"));
 
-            Application.platform = RuntimePlatform.IPhonePlayer;
-            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            try
+            using (var p = new Play(platform: RuntimePlatform.IPhonePlayer))
             {
-                using var p = new Play();
                 string s = p.Do("wait 1", "show Loading", "show IntroPanel", "print");
                 Assert.Contains("Loading: active", s);
                 Assert.Contains("IntroPanel: inactive", s);
@@ -169,11 +166,6 @@ namespace Game.Tests
                 Assert.Contains("IntroPanel: active", s);
                 Assert.Contains("TouchHintFinger: active", s);
                 Assert.Equal(1, PlayerPrefs.GetInt("FirstStart"));
-            }
-            finally
-            {
-                Application.platform = RuntimePlatform.Android;
-                Application.internetReachability = NetworkReachability.NotReachable;
             }
         }
     }
