@@ -125,6 +125,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NextStageOnABigMapSkipsItsBlankZones()
+        {
+            using var p = new Play("Main");
+            DataBase db = DataBase.GetInstance;
+            (db.curChapter, db.curStage, db.curStageData, db.bigMapZoneNum) = (8, "801", db.mapData["801"], 13);
+            EngineHost.LoadScene("Game");
+            p.Do("wait 3", "call GameManager.GoNextStage");
+            Assert.Equal(18, db.bigMapZoneNum);
+        }
+
+        [Fact]
         public void TwoFingersZoomBetweenOneAndThreeAndPanWithinBoundsWhileCluesFollow()
         {
             using var p = Game();
@@ -203,6 +214,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PadModeAndEachLayoutChangePutThePadOppositeTheFillAndCheckButtons()
+        {
+            using var p = Game();
+            float X(string name) => ((RectTransform)GameHost.Find(name).transform).anchoredPosition.x;
+            foreach (string button in new[] { "PadModeBtn", "UiRightBtn", "UiLeftBtn" })
+            {
+                p.Do("click " + button, "wait 2");
+                Assert.Equal(-System.Math.Sign(X("SelectBtn")), System.Math.Sign(X("PadControllerSet")));
+            }
+        }
+
+        [Fact]
         public void PadMovesTheCursorWrappingOrClampedAndItsButtonsApplyRunsAndPaintLines()
         {
             using var p = Game("ControlMode 1\n");
@@ -244,13 +267,14 @@ namespace Game.Tests
                 using var p = Game(adOff ? "AdOff 1\n" : null);
                 DataBase.GetInstance.adTimeCount = 60;
                 DataBase.GetInstance.adClearCount = 2;
-                for (int i = 0; i < 2; i++)
+                // the fourth clear shows one and starts both counters again, so the fifth shows none
+                for (int i = 0; i < 3; i++)
                 {
                     foreach (var (r, a, b) in new[] { (0, 2, 7), (1, 1, 8), (2, 0, 9), (3, 0, 9), (4, 0, 9), (5, 0, 9), (6, 0, 9), (7, 1, 8), (8, 2, 7) })
                         p.Drag(a, r, b, r);
                     string s = p.Do("wait 5", "print");
                     Assert.Contains("success panel shown", s);
-                    Assert.Contains($"interstitials {(adOff ? 0 : i)}", s);
+                    Assert.Contains($"interstitials {(adOff ? 0 : System.Math.Min(i, 1))}", s);
                     p.Do("call GameManager.Restart", "wait 3");
                 }
             }
