@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -54,12 +53,12 @@ namespace Host
             itemPanel.SetActive(false);
             lm.getNewItemPanel = itemPanel;
 
-            // a chapter's ending panel with its trophy, opened from the chapter's trophy button
+            // a chapter's ending panel with its trophy and its own touch blocker, opened from the chapter's trophy button
             GameObject noTouch = UiImage("NoTouchPanel", canvas, 540, 960, 1080, 1920).gameObject;
             noTouch.SetActive(false);
             lm.noTouchPanel = noTouch;
             GameObject trophyPanel = Ui("ChapterEndingPanel", canvas, 540, 960, 1080, 1920);
-            EndingEventOn trophy = Add<EndingEventOn>(trophyPanel, t => { t.noTouchPanel = noTouch; t.getTrophyPanel = Ui("TrophyPanel", trophyPanel.transform); });
+            EndingEventOn trophy = Add<EndingEventOn>(trophyPanel, t => { t.noTouchPanel = UiImage("TrophyNoTouchPanel", trophyPanel.transform, 0, 0, 1080, 1920).gameObject; t.getTrophyPanel = Ui("TrophyPanel", trophyPanel.transform); });
             Btn("TrophyCloseBtn", trophy.getTrophyPanel.transform, 0, -600, 300, 150, trophy.ClosePanel);
             trophy.getTrophyPanel.SetActive(false);
             Fill(trophy, trophyPanel.transform, 4);
@@ -270,9 +269,6 @@ namespace Host
         {
             GameObject g = Ui("Book", canvas, 540, 960, 1080, 1920);
             BigMapManager bm = Add<BigMapManager>(g, b => b.listManager = lm);
-            var keys = new List<string>();
-            for (int i = 1; DataBase.GetInstance.mapData.ContainsKey((chapter * 100 + i).ToString()); i++) keys.Add((chapter * 100 + i).ToString());
-            bm.bigMapKeySet = keys.ToArray();
             bm.startCoverObj = Ui("Cover", g.transform);
             bm.listObj = Ui("ListPage", g.transform);
             bm.bigMapObj = Ui("MapPage", g.transform, 0, -80);
@@ -301,6 +297,11 @@ namespace Host
             Fill(list, bm.listObj.transform);
             Btn("BookListBtn", bm.startCoverObj.transform, 0, -600, 300, 150, () => bm.listObj.SetActive(true), () => list.ListSettingStart(0));
             Btn("ListCloseBtn", bm.listObj.transform, 400, 800, 120, 120, () => bm.listObj.SetActive(false));
+            for (int n = 0; n < 3; n++)
+            {
+                int listNum = n;
+                Btn("ListPageBtn" + n, bm.listObj.transform, -200 + n * 200, -850, 150, 120, () => list.ListSettingStart(listNum));
+            }
 
             BigMapStageSetting setting = ZoneSetting(lm, bm.bigMapObj, "Book", Btn("BookStoryBtn", bm.bigMapObj.transform, 980, 1800, 1, 1).gameObject);
             setting.callObj = (RectTransform)bm.bigMapObj.transform;

@@ -97,6 +97,8 @@ public class BigMapManager : MonoBehaviour {
     #region 시작 페이지 설정
     private void GetBigMapKeySet() {
         int curIndex = Singleton<DataBase>.GetInstance.curChapter - 4;
+        bigMapKeySet = new string[bigMapKeyMaxNum];
+        for (int i = 0; i < bigMapKeyMaxNum; i++) bigMapKeySet[i] = (curIndex * 100 + i + 1).ToString();
     }
 
     public void StartPageSet() {
@@ -225,6 +227,9 @@ public class BigMapManager : MonoBehaviour {
             nextBtn.SetActive(true);
             prevBtn.SetActive(true);
         }
+
+        // The back key on a map or ending page returns to the cover; on the cover it leaves the book.
+        Singleton<DataBase>.GetInstance.pupUpDelegate = curPageNum < 1 ? null : (System.Action)ReturnMenu;
     }
 
     /// <summary>

@@ -70,9 +70,9 @@ public class DataBase : Singleton<DataBase>
     // marks a cleared stage, "Save_" + key its progress, and a big-map zone adds "_" + zone.
     //   Normal stages (NormalMapAtlas): key = chapter * 100 + part * 10 + stage (stage 1..3),
     //   e.g. chapter 1, part 1, stage 2 is "112". Chapters 0-2 have parts 0 and 1.
-    //   Big maps (BigMapAtlas): key = chapter * 100 + map (1..15) for chapters 8, 9, 10 and the
-    //   books 12, 13 (maps 1..3); size is the side of a zone (5 x 5 zones, zone 1 at the top
-    //   left) and completeDivision lists the blank zones, which are never played.
+    //   Big maps (BigMapAtlas): key = chapter * 100 + map (1..15) for chapters 8, 9, 10; size is
+    //   the side of a zone (5 x 5 zones, zone 1 at the top left) and completeDivision lists the
+    //   blank zones, which are never played.
     //   xPos, yPos count from the atlas's top left. The atlas's top-left 10 x 10 is
     //   GameManager's own test map (key 1000), which no stage uses.
     void MapDataSetting()
@@ -145,13 +145,5 @@ public class DataBase : Singleton<DataBase>
         mapData.Add("1013", new MapData(true, "Night House", "밤의 집", "よるのいえ", 100, 100, 825, 200, 20, new List<int> { 1, 5 }));
         mapData.Add("1014", new MapData(true, "Night Moon", "밤의 달", "よるのつき", 100, 100, 925, 200, 20, new List<int> { 1, 5, 8, 9, 10, 13, 14, 15, 21 }));
         mapData.Add("1015", new MapData(true, "Night Devil", "밤의 악마", "よるのあくま", 100, 100, 1025, 200, 20, new List<int> { 3, 6, 10, 21, 25 }));
-
-        mapData.Add("1201", new MapData(true, "Blue Star", "파란 별", "あおいほし", 50, 50, 0, 150, 10, new List<int> { 1, 2, 4, 5, 6, 10, 16, 20, 21, 23, 25 }));
-        mapData.Add("1202", new MapData(true, "Blue Apple", "파란 사과", "あおいりんご", 50, 50, 50, 150, 10, new List<int> { 1, 2, 5, 6, 10, 21, 25 }));
-        mapData.Add("1203", new MapData(true, "Blue Boat", "파란 배", "あおいふね", 50, 50, 100, 150, 10, new List<int> { 1, 2, 4, 5, 6, 10, 11 }));
-
-        mapData.Add("1301", new MapData(true, "Sunset Heart", "노을 하트", "ゆうやけのハート", 75, 75, 0, 200, 15, new List<int> { 16, 20, 21, 22, 23, 24, 25 }));
-        mapData.Add("1302", new MapData(true, "Sunset Flower", "노을 꽃", "ゆうやけのはな", 75, 75, 75, 200, 15, new List<int> { 1, 5, 6, 10, 11, 15, 16, 20, 21, 24, 25 }));
-        mapData.Add("1303", new MapData(true, "Sunset Key", "노을 열쇠", "ゆうやけのかぎ", 75, 75, 150, 200, 15, new List<int> { 1, 2, 3, 4, 5, 9, 10, 21, 22, 23, 24, 25 }));
     }
 }
