@@ -91,8 +91,9 @@ public class BigMapStageSetting : MonoBehaviour {
         // Number of square regions. Example: 400x400 map with size 100 gives 16, numbered 1..16 to
         // match bigMapBtnSet[0..15]. bigMapBtnSet must hold at least this many buttons.
         int bigMapSize = (mapData.height * mapData.width) / (mapData.size * mapData.size);
-        // Lets a global back/close action dismiss this panel; CloseBigMapPanel clears it again.
-        Singleton<DataBase>.GetInstance.pupUpDelegate = CloseBigMapPanel;
+        // Lets a global back/close action dismiss this panel; CloseBigMapPanel clears it again. A
+        // book's map page is a page, not a panel: BigMapManager registers its own back action.
+        if (Singleton<DataBase>.GetInstance.curChapter < 12) Singleton<DataBase>.GetInstance.pupUpDelegate = CloseBigMapPanel;
 
         // Chapters are assumed to start at 8, so chapter 8 maps to levelSprSet[0]; a lower
         // curChapter would index out of range.
@@ -293,7 +294,8 @@ public class BigMapStageSetting : MonoBehaviour {
             nextBtn.DOScale(1f, 0.5f).SetEase(Ease.OutBack).SetDelay(3f);
         }
 
-        listManager.BigMapPartClearCheck(Singleton<DataBase>.GetInstance.curChapter);
+        // A book's maps are the big-map chapters' own; their chapter progress is not the book's.
+        if (Singleton<DataBase>.GetInstance.curChapter < 12) listManager.BigMapPartClearCheck(Singleton<DataBase>.GetInstance.curChapter);
     }
     /// <summary>
     /// Toggles between map and illustration. Killing tweens first stops an earlier fade's
