@@ -179,9 +179,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BookTurnsPagesListsItsMapsAndOpensTheEndingOnceAllAreCleared()
+        public void BookTurnsPagesOfItsChaptersMapsListsThemAndOpensTheEndingOnceAllAreCleared()
         {
-            using var p = List(12, Keys("1202_", 4, 24, 5, 6, 10, 21).Concat(new[] { "1201", "1203" }).ToArray());
+            // book 12 holds chapter 8's fifteen maps: all cleared but 802, and 802 all but its zone 3
+            using var p = List(12, Keys("80", 1, 9, 2).Concat(Keys("8", 10, 15)).Concat(Keys("802_", 1, 19, 3, 16)).ToArray());
             Assert.True(Active("BookIntro"));
             p.Do("click SkipIntroBtn", "wait 1");
             Assert.False(Active("BookIntro"));
@@ -192,20 +193,47 @@ namespace Game.Tests
             // a slot's unlock is paid for, and nothing here can pay: it stays locked
             p.Do("click SlotUnlockBtn0");
             Assert.True(Active("SlotUnlockBtn0") && !Active("SlotMoveBtn0"));
+            p.Do("click ListPageBtn2");
+            Assert.True(Active("Slot4"));
+            p.Do("click ListCloseBtn");
 
             p.Do("click BookNextBtn", "wait 1", "click BookNextBtn", "wait 1");
             Assert.Equal(2, Get<BigMapManager>("Book").curPageNum);
+            Assert.Equal("?", Get<Text>("mapName").text);
             p.Do("touch down 800 900", "touch up 300 900", "wait 1");
             Assert.Equal(3, Get<BigMapManager>("Book").curPageNum);
+            Assert.Equal("Fish", Get<Text>("mapName").text);
             p.Do("click BookPrevBtn", "wait 1", "click Zone3");
             Solve(p);
             p.Do("click SuccessListBtn", "wait 5");
             Assert.Equal(2, Get<BigMapManager>("Book").curPageNum);
             Assert.True(Active("MapPage"));
-            Assert.True(PlayerPrefs.HasKey("1202"));
+            Assert.True(PlayerPrefs.HasKey("802"));
             p.Do("click BookMapNextBtn", "wait 3");
             Assert.True(Active("EndingPage"));
             Assert.Equal("The small book is complete.", Get<Text>("EndingText").text);
+        }
+
+        [Fact]
+        public void OnABooksMapPageTheBackKeyTurnsToTheCoverWhoseMenuThenLeavesTheBook()
+        {
+            using var p = List(12, "12_Ch");
+            p.Do("click BookNextBtn", "wait 1", "click BookNextBtn", "wait 1", "click BookPrevBtn", "wait 1", "key escape", "wait 1");
+            Assert.True(Active("Cover"));
+            p.Do("click BookNextBtn", "wait 1");
+            Assert.Equal(1f, GameHost.Find("BookStage").transform.localScale.x);
+            p.Do("click BookMenuBtn", "wait 1", "click BookMenuBtn", "wait 1");
+            Assert.Equal("Main", Scene);
+        }
+
+        [Fact]
+        public void ABooksMapClearLeavesTheBigMapChaptersProgressAlone()
+        {
+            // every zone of 801 is cleared but not the map itself: its page runs the map's clear
+            using var p = List(12, Enumerable.Range(1001, 15).Select(k => k.ToString()).Concat(new[] { "10_Clr", "12_Ch", "801_13", "801_18" }).ToArray());
+            p.Do("click BookNextBtn", "wait 6");
+            Assert.True(PlayerPrefs.HasKey("801"));
+            Assert.False(PlayerPrefs.HasKey("12_Clr"));
         }
 
         [Fact]
