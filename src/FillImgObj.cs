@@ -52,15 +52,16 @@ public class FillImgObj : MonoBehaviour
     {
         yield return null;
 
-        // Every frame starts a new FillStart coroutine; Unity clamps fillAmount to 1.
-        if (myImage.fillAmount <= 1)
+        // Each frame starts a new FillStart coroutine until the fill is full; Unity clamps
+        // fillAmount to 1.
+        if (myImage.fillAmount < 1)
         {
             myImage.fillAmount += Time.deltaTime * fillSpeed;
             StartCoroutine(FillStart());
         }
 
-        // The fade-out only runs on the frame that reaches exactly 1, and only when remove is set.
-        if (myImage.fillAmount == 1)
+        // The fade-out runs once, on the frame after the fill reaches 1, and only when remove is set.
+        else if (myImage.fillAmount == 1)
         {
             if (remove)
             {

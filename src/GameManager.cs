@@ -1716,11 +1716,11 @@ public class GameManager : MonoBehaviour {
                     }
                 }
             }
-            // Re-evaluates every row and column clue once, after all tiles are restored.
-            for (int i = 0; i < height; i++) {
+            // Re-evaluates every column and row clue once, after all tiles are restored.
+            for (int i = 0; i < width; i++) {
                 lineSetting.AxisXCheck(i);
             }
-            for (int i = 0; i < width; i++) {
+            for (int i = 0; i < height; i++) {
                 lineSetting.AxisYCheck(i);
             }
         }
@@ -2144,11 +2144,11 @@ public class GameManager : MonoBehaviour {
 
     public void ChangeNumMark(bool on) {
         partNumMark = on;
-        for (int i = 0; i < height; i++) {
+        for (int i = 0; i < width; i++) {
             lineSetting.AxisXCheck(i);
         }
 
-        for (int i = 0; i < width; i++) {
+        for (int i = 0; i < height; i++) {
             lineSetting.AxisYCheck(i);
         }
     }

@@ -375,9 +375,8 @@ public class LineSetting : MonoBehaviour
         {
 
             GameObject newline = Instantiate(line);
-            // Rows are spaced by xcellSize (mapSize / width), so a non-square board is spaced on
-            // width here.
-            newline.transform.position = new Vector3(mapSize / 2, i * xcellSize, -2f) + gameParent.transform.position;
+            // Rows are spaced by ycellSize (mapSize / height), as the row clues are.
+            newline.transform.position = new Vector3(mapSize / 2, i * ycellSize, -2f) + gameParent.transform.position;
             newline.transform.localScale = new Vector3(mapSize * 100, lineSize, 0f);
             if (i == 0 || i == height)
             {
@@ -405,7 +404,7 @@ public class LineSetting : MonoBehaviour
         for (int i = 0; i <= width; i++)
         {
             GameObject newline = Instantiate(line);
-            newline.transform.position = new Vector3(i * ycellSize, mapSize / 2, -2f) + gameParent.transform.position;
+            newline.transform.position = new Vector3(i * xcellSize, mapSize / 2, -2f) + gameParent.transform.position;
             newline.transform.localScale = new Vector3(lineSize, mapSize * 100, 0f);
             
             if (i == 0 || i == width)
@@ -488,7 +487,7 @@ public class LineSetting : MonoBehaviour
 
     /// <summary>
     /// Creates one clue object per column and row plus fifth-cell dividers, fills answer from
-    /// colorSet, and builds each clue. A size under 10 gives a divider array length of 0 or less.
+    /// colorSet, and builds each clue. A size of 5 or less has no dividers.
     /// </summary>
     void TextSetting(int width, int height)
     {
@@ -496,9 +495,9 @@ public class LineSetting : MonoBehaviour
 
         xTextObjSet = new GameObject[width];
         yTextObjSet = new GameObject[height];
-        // For width 15, 15 / 5 - 1 = 2 dividers, after cells 5 and 10.
-        xTextLineObjSet = new GameObject[width / 5 - 1];
-        yTextLineObjSet = new GameObject[height / 5 - 1];
+        // For width 15, (15 - 1) / 5 = 2 dividers, after cells 5 and 10; width 12 also has 2.
+        xTextLineObjSet = new GameObject[(width - 1) / 5];
+        yTextLineObjSet = new GameObject[(height - 1) / 5];
 
         float cellSize = mapSize / width;
         float yCellSize = mapSize / height;
@@ -565,8 +564,8 @@ public class LineSetting : MonoBehaviour
                 yTextLineObjSet[myNum].transform.SetParent(yTextSet.transform);
                 yTextLineObjSet[myNum].transform.localPosition = new Vector3(0.15f, -mapSize / 2 + yCellSize * num, 2f);
                 // Row dividers count from the top, so their number sprites are indexed in reverse
-                // compared with the column ones.
-                yTextLineObjSet[myNum].GetComponent<SpriteRenderer>().sprite = numSpr[(height - num) / 5 - 1];
+                // compared with the column ones; off a multiple of 5, the count rounds up to one.
+                yTextLineObjSet[myNum].GetComponent<SpriteRenderer>().sprite = numSpr[(height - num - 1) / 5];
                 yTextLineObjSet[myNum].SetActive(false);
             }
             AxisYCheck(i);

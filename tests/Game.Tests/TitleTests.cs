@@ -76,8 +76,12 @@ namespace Game.Tests
             Assert.Contains("colour RGBA(1.000, 1.000, 1.000, 1.000)", p.Do("show TutorialTile1"));
             Stroke(p, (3, 0), (4, 0));
             Stroke(p, (0, 0), (0, 1), (0, 2), (0, 3), (0, 4));
-            string s = p.Do("show TutorialStep3", "wait 3", "click TutorialNextBtn", "wait 4", "print");
+            string s = p.Do("show TutorialStep3", "wait 3");
             Assert.Contains("TutorialStep3: active", s);
+            // the pictures' lines are full by now, so their fill coroutines have all ended
+            var routines = typeof(MonoBehaviour).GetField("routines", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.All(Object.FindObjectsOfType<FillImgObj>(), f => Assert.Empty((System.Collections.IList)routines.GetValue(f)));
+            s = p.Do("click TutorialNextBtn", "wait 4", "print");
             Assert.Contains("board 10x10", s);
             Assert.Contains("music: bgm_Game", s);
 
