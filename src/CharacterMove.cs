@@ -81,6 +81,11 @@ public class CharacterMove : MonoBehaviour
             curAnimationSprSet = upAniSprSet;
         }
 
+        if (MoveRoutine != null)
+        {
+            StopCoroutine(MoveRoutine);
+            MoveRoutine = null;
+        }
         MoveRoutine = StartCoroutine(CharacterMoveRoutine(newPosition));
     }
 
@@ -187,6 +192,10 @@ public class CharacterMove : MonoBehaviour
 
     IEnumerator CharacterMoveRoutine(Vector3[] newPosition)
     {
+        if (SpriteAnimationRoutine != null)
+        {
+            StopCoroutine(SpriteAnimationRoutine);
+        }
         SpriteAnimationRoutine = StartCoroutine(CharacterSpriteAnimationRoutine());
         // Total walk time stays at animationTime whatever the waypoint count: 2 seconds over 4
         // points gives 0.5 seconds per step.

@@ -821,7 +821,7 @@ public class GameUImanager : MonoBehaviour
         {
             // When re-applying a non-pen layout, the pen hide coroutine is stopped and both sets
             // are reactivated, because PenModeStart may have disabled them.
-            if (PlayerPrefs.GetInt("UIMode") != 2)
+            if (PlayerPrefs.GetInt("ControlMode") != 2)
             {
                 
                 if (PenStart != null)

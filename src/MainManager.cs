@@ -146,9 +146,9 @@ public class MainManager : MonoBehaviour {
                     StartCoroutine(FirstGameDataLoad());
                 }
                 else {
-                    PlayerPrefs.Save();
                     yield return null;
                     PlayerPrefs.SetInt("FirstStart", 1);
+                    PlayerPrefs.Save();
                     firstStartTouchEftObj.SetActive(true);
                     firstStartTouchFingerObj.SetActive(true);
                     OpenIntroPopup();

@@ -35,6 +35,7 @@ public class SealEventPanel : MonoBehaviour {
         beadRect.DOKill();
         circleRect.DOKill();
         getEftRect.DOKill();
+        spinParentRect.DOKill();
 
         beadRect.localScale = Vector2.zero;
         myImg.color = new Color(0,0,0,0);
@@ -83,8 +84,9 @@ public class SealEventPanel : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
         getEftRect.localScale = Vector2.one;
         getEftRect.DOScale(0, 0.8f).SetEase(Ease.OutQuad).SetLoops(-1, LoopType.Restart);
-        // A second incremental rotation is started on the circle here. The tweens set up before
-        // this also keep running, since none of them are killed in between.
+        // The circle's first rotation is killed, so this one alone spins it on; the other tweens set
+        // up before this keep running.
+        circleRect.DOKill();
         circleRect.DORotate(new Vector3(0, 0, 30), 5f, RotateMode.Fast).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental);
 
         spinParentRect.DORotate(new Vector3(0, 0, 80), 1f, RotateMode.Fast).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental);
