@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour {
     private int beforeXpos = -1;
     private int beforeYpos = -1;
 
-    private Coroutine controlType;
+    private Coroutine controllerRoutine;
     public GameObject padSetObj;
     public GameObject selectObjSet;
 
@@ -195,8 +195,7 @@ public class GameManager : MonoBehaviour {
 
         // Atlas height is needed to flip the row index. Textures count rows from the bottom, while
         // yPos counts from the top of the atlas.
-        int mapSizeWidth = Mathf.FloorToInt(source.width);
-        int mapSizeHeight = Mathf.FloorToInt(source.height);
+        int mapSizeHeight = source.height;
         // All per-tile arrays use the stage's width and height, so MapDataLoad has to run before
         // these allocations.
         colorSet = new Color[width, height];
@@ -415,9 +414,9 @@ public class GameManager : MonoBehaviour {
         }
 
         yield return null;
-        // Re-creating the coroutine each frame keeps controlType pointing at the live instance, so
-        // SelectControllerType can stop it.
-        controlType = StartCoroutine(TouchController());
+        // Re-creating the coroutine each frame keeps controllerRoutine pointing at the live instance,
+        // so SelectControllerType can stop it.
+        controllerRoutine = StartCoroutine(TouchController());
     }
 
     /// <summary>
@@ -445,7 +444,7 @@ public class GameManager : MonoBehaviour {
         }
 
         yield return null;
-        controlType = StartCoroutine(this.PadController());
+        controllerRoutine = StartCoroutine(this.PadController());
     }
 
     /// <summary>
@@ -511,7 +510,7 @@ public class GameManager : MonoBehaviour {
         }
 
         yield return null;
-        controlType = StartCoroutine(PenController());
+        controllerRoutine = StartCoroutine(PenController());
     }
 
     /// <summary>
@@ -558,9 +557,9 @@ public class GameManager : MonoBehaviour {
 				// last reference point counts.
 				addDistance = (newDistance - distance)/500f;
             }
-			float newDis = gameBoard.transform.localScale.x;
+			float curScale = gameBoard.transform.localScale.x;
 			// Board scale stays between 1 and 3.
-			newScale = (newDis + addDistance) < 1f ? 1f : newDis + addDistance;
+			newScale = (curScale + addDistance) < 1f ? 1f : curScale + addDistance;
 			newScale = newScale > 3 ? 3 : newScale;
 
             gameBoard.transform.localScale = new Vector3(newScale, newScale, 1);
@@ -1241,8 +1240,7 @@ public class GameManager : MonoBehaviour {
         if (y < 0 || y < r.y || y >= Mathf.FloorToInt(r.yMax))
             return null;
 
-        PosSet tempPosSet = new PosSet((int)x / pixelPerUnit, (int)y / pixelPerUnit);
-        return tempPosSet;
+        return new PosSet(x / pixelPerUnit, y / pixelPerUnit);
     }
 
     /// <summary>
@@ -1263,12 +1261,12 @@ public class GameManager : MonoBehaviour {
 
         // X 표시 이미지
         if ((myNote[x, y] != TILEINFO.FALSE) && (myNote[x, y] != TILEINFO.CHECK)) {
-            float xPos = 1f / width;
-            GameObject failImageTemp = (GameObject)Instantiate(failImage);
+            float tileSize = 1f / width;
+            GameObject failImageTemp = Instantiate(failImage);
             failImageTemp.transform.SetParent(gameBoard.transform);
             // Tile x sits 1/width apart starting from the board's left edge at -0.5 in local
             // space.
-            failImageTemp.transform.localPosition = new Vector3(-0.5f + xPos * (float)x, -0.5f + xPos * (float)y, -2.0f);
+            failImageTemp.transform.localPosition = new Vector3(-0.5f + tileSize * (float)x, -0.5f + tileSize * (float)y, -2.0f);
             // Marker scale is 0.2 on a 20-wide board and shrinks in proportion on wider boards.
             failImageTemp.transform.localScale = new Vector3(0.2f * (20f/width), 0.2f * (20f/width), 0);
             myNote[x, y] = TILEINFO.FALSE;
@@ -1281,10 +1279,10 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public void CheckImageDraw(int x, int y) {
         if (myNote[x, y] == TILEINFO.NONE) {
-            float xPos = 1f / width;
-            checkImageSet[x, y] = (GameObject)Instantiate(checkImage);
+            float tileSize = 1f / width;
+            checkImageSet[x, y] = Instantiate(checkImage);
             checkImageSet[x, y].transform.SetParent(gameBoard.transform);
-            checkImageSet[x, y].transform.localPosition = new Vector3(-0.5f + xPos * (float)x, -0.5f + xPos * (float)y, -2.0f);
+            checkImageSet[x, y].transform.localPosition = new Vector3(-0.5f + tileSize * (float)x, -0.5f + tileSize * (float)y, -2.0f);
             checkImageSet[x, y].transform.localScale = new Vector3(0.2f * (20f/width), 0.2f * (20f / width), 0);
             myNote[x, y] = TILEINFO.CHECK;
         }
@@ -1297,8 +1295,8 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     void DragDrawTile(int x, int y) {
         float size = 2f / width;
-        float xPos = 1f / width;
-        float h_xPos = xPos * 0.5f;
+        float tileSize = 1f / width;
+        float halfTileSize = tileSize * 0.5f;
         float rotZ = 0f;
 
         if (dir == DIRECTION.NONE) {
@@ -1335,7 +1333,7 @@ public class GameManager : MonoBehaviour {
                 }
             }
 
-            GameObject dragObjTemp = (GameObject)Instantiate(dragObj);
+            GameObject dragObjTemp = Instantiate(dragObj);
             if (dragList.Count == 0) {
                 dragObjTemp.GetComponent<SpriteRenderer>().sprite = dragOneSpr;
                 if (controllerType == CONTROLLERTYPE.TOUCH) {
@@ -1352,7 +1350,7 @@ public class GameManager : MonoBehaviour {
             dragObjTemp.transform.localScale = new Vector3(size, size, 1f);
             // Centre of tile (x, y) in board-local space. Example: width 10, x 0 → 0.1 * (0 - 5) +
             // 0.05 = -0.45.
-            dragObjTemp.transform.localPosition = new Vector3(xPos * ((float)x - (float)width * 0.5f) + h_xPos, xPos * ((float)y - (float)height * 0.5f) + h_xPos, -2.1f);
+            dragObjTemp.transform.localPosition = new Vector3(tileSize * ((float)x - (float)width * 0.5f) + halfTileSize, tileSize * ((float)y - (float)height * 0.5f) + halfTileSize, -2.1f);
             dragObjTemp.transform.localRotation = Quaternion.Euler(0f, 0f, rotZ);
             dragList.Add(dragObjTemp);
 
@@ -1410,18 +1408,18 @@ public class GameManager : MonoBehaviour {
         if (posList.Count == 1) {
             if (padCurPosX != beforeXpos || padCurPosY != beforeYpos) {
                 float size = 2f / width;
-                float xPos = 1f / width;
-                float h_xPos = xPos * 0.5f;
+                float tileSize = 1f / width;
+                float halfTileSize = tileSize * 0.5f;
 
                 heightTileSelectViewer.SetActive(true);
                 widthTileSelectViewer.SetActive(true);
 
                 heightTileSelectViewer.transform.localScale = new Vector3(size, heightTileSelectViewer.transform.localScale.y, heightTileSelectViewer.transform.localScale.z);
-                heightTileSelectViewer.transform.localPosition = new Vector3(xPos * ((float)padCurPosX - (float)width * 0.5f) + h_xPos
+                heightTileSelectViewer.transform.localPosition = new Vector3(tileSize * ((float)padCurPosX - (float)width * 0.5f) + halfTileSize
                                                                             , heightTileSelectViewer.transform.localPosition.y, heightTileSelectViewer.transform.localPosition.z);
 
                 widthTileSelectViewer.transform.localScale = new Vector3(size, widthTileSelectViewer.transform.localScale.y, widthTileSelectViewer.transform.localScale.z);
-                widthTileSelectViewer.transform.localPosition = new Vector3(widthTileSelectViewer.transform.localPosition.x, xPos * ((float)padCurPosY - (float)height * 0.5f) + h_xPos
+                widthTileSelectViewer.transform.localPosition = new Vector3(widthTileSelectViewer.transform.localPosition.x, tileSize * ((float)padCurPosY - (float)height * 0.5f) + halfTileSize
                                                                            , widthTileSelectViewer.transform.localPosition.z);
                 if (beforeXpos != -1 && beforeYpos != -1) {
                     lineSetting.SelectTextColorChange(beforeXpos, beforeYpos, false);
@@ -1463,18 +1461,18 @@ public class GameManager : MonoBehaviour {
                     return;
                 } else {
                     float size = 2f / width;
-                    float xPos = 1f / width;
-                    float h_xPos = xPos * 0.5f;
+                    float tileSize = 1f / width;
+                    float halfTileSize = tileSize * 0.5f;
 
                     heightTileSelectViewer.SetActive(true);
                     widthTileSelectViewer.SetActive(true);
 
                     heightTileSelectViewer.transform.localScale = new Vector3(size, heightTileSelectViewer.transform.localScale.y, heightTileSelectViewer.transform.localScale.z);
-                    heightTileSelectViewer.transform.localPosition = new Vector3(xPos * ((float)padCurPosX - (float)width * 0.5f) + h_xPos
+                    heightTileSelectViewer.transform.localPosition = new Vector3(tileSize * ((float)padCurPosX - (float)width * 0.5f) + halfTileSize
                                                                                 , heightTileSelectViewer.transform.localPosition.y, heightTileSelectViewer.transform.localPosition.z);
 
                     widthTileSelectViewer.transform.localScale = new Vector3(size, widthTileSelectViewer.transform.localScale.y, widthTileSelectViewer.transform.localScale.z);
-                    widthTileSelectViewer.transform.localPosition = new Vector3(widthTileSelectViewer.transform.localPosition.x, xPos * ((float)padCurPosY - (float)height * 0.5f) + h_xPos
+                    widthTileSelectViewer.transform.localPosition = new Vector3(widthTileSelectViewer.transform.localPosition.x, tileSize * ((float)padCurPosY - (float)height * 0.5f) + halfTileSize
                                                                                 , widthTileSelectViewer.transform.localPosition.z);
                     if (beforeXpos != -1 && beforeYpos != -1) {
                         lineSetting.SelectTextColorChange(beforeXpos, beforeYpos, false);
@@ -1552,11 +1550,11 @@ public class GameManager : MonoBehaviour {
     void FakeColorSetting() {
         int count = 0;
         while (count < fakeColorArr.Length) {
-            int xPos = Random.Range(0, width);
-            int yPos = Random.Range(0, height);
+            int tileX = Random.Range(0, width);
+            int tileY = Random.Range(0, height);
 
-            if (colorSet[xPos, yPos] != Color.white) {
-                fakeColorArr[count] = colorSet[xPos, yPos];
+            if (colorSet[tileX, tileY] != Color.white) {
+                fakeColorArr[count] = colorSet[tileX, tileY];
                 count += 1;
             }
         }
@@ -1645,8 +1643,8 @@ public class GameManager : MonoBehaviour {
     /// on a 10-high board, tile (2, 3) is character 23.
     /// </summary>
     private void DataSave() {
-        string key = null;
-        int RemainCount = 0;
+        string saveData = null;
+        int markedCount = 0;
         for (int j = 0; j < width; j++) {
             for (int k = 0; k < height; k++) {
 
@@ -1654,9 +1652,9 @@ public class GameManager : MonoBehaviour {
                 if (temp != 0) {
                     // Counts marked tiles. A board with no marks deletes its save instead of
                     // storing a string of zeros.
-                    RemainCount++;
+                    markedCount++;
                 }
-                key += temp.ToString();
+                saveData += temp.ToString();
             }
         }
 
@@ -1668,9 +1666,9 @@ public class GameManager : MonoBehaviour {
             saveKey = "Save_" + this.key.ToString() + "_" + Singleton<DataBase>.GetInstance.bigMapZoneNum.ToString();
         }
 
-        if (RemainCount != 0) {
+        if (markedCount != 0) {
 
-            PlayerPrefs.SetString(saveKey, key);
+            PlayerPrefs.SetString(saveKey, saveData);
             PlayerPrefs.Save();
         } else {
             PlayerPrefs.DeleteKey(saveKey);
@@ -1686,15 +1684,15 @@ public class GameManager : MonoBehaviour {
             saveKey = "Save_" + key.ToString() + "_" + Singleton<DataBase>.GetInstance.bigMapZoneNum.ToString();
         }
         if (PlayerPrefs.HasKey(saveKey)) {
-            string loadKey = PlayerPrefs.GetString(saveKey);
+            string saveData = PlayerPrefs.GetString(saveKey);
             for (int j = 0; j < width; j++) {
                 for (int k = 0; k < height; k++) {
                     // Reads with the same x * height + y order as DataSave. The string has to hold
                     // at least width * height characters.
-                    int temp = j * height + k;
-                    char temp2 = loadKey[temp];
+                    int index = j * height + k;
+                    char tileState = saveData[index];
 
-                    if (temp2 == '1') {
+                    if (tileState == '1') {
                         // A saved fill is re-checked against the answer in life mode. A wrong one
                         // is shown as an X, which also sets it to FALSE and so costs a life in
                         // HpSetting.
@@ -1709,9 +1707,9 @@ public class GameManager : MonoBehaviour {
                             myNote[j, k] = TILEINFO.TRUE;
                             DrawTile(j, k, fakeColorSet[j, k]);
                         }
-                    } else if (temp2 == '2') {
+                    } else if (tileState == '2') {
                         FailImageDraw(j, k);
-                    } else if (temp2 == '3') {
+                    } else if (tileState == '3') {
                         CheckImageDraw(j, k);
                     }
                 }
@@ -2067,15 +2065,15 @@ public class GameManager : MonoBehaviour {
     public void SelectControllerType(int typeNum) {
         controllerType = (CONTROLLERTYPE)typeNum;
 
-        if (controlType != null) {
-            StopCoroutine(controlType);
-            controlType = null;
+        if (controllerRoutine != null) {
+            StopCoroutine(controllerRoutine);
+            controllerRoutine = null;
         }
 
         if (controllerType == CONTROLLERTYPE.TOUCH) {
             touchOn = false;
             TouchCancel();
-            controlType = StartCoroutine(TouchController());
+            controllerRoutine = StartCoroutine(TouchController());
             gameUIManager.tileFillImgChange(true);
             ChangeFillMode(true);
 
@@ -2091,7 +2089,7 @@ public class GameManager : MonoBehaviour {
                 posList[0] = new PosSet(padCurPosX, padCurPosY);
             }
             DragDrawTile(padCurPosX, padCurPosY);
-            controlType = StartCoroutine(this.PadController());
+            controllerRoutine = StartCoroutine(this.PadController());
 
             // Pad and pen reset the board to scale 1. They offer no pinch, so a zoomed board would
             // have no way back.
@@ -2102,7 +2100,7 @@ public class GameManager : MonoBehaviour {
             TouchCancel();
             lineSetting.SetMapSize(1);
             lineSetting.LineSizeSetting();
-            controlType = StartCoroutine(PenController());
+            controllerRoutine = StartCoroutine(PenController());
         }
     }
 
