@@ -266,7 +266,7 @@ public class BigMapManager : MonoBehaviour {
     /// Forward flips swap the page before the frames play; backward flips play the frames in
     /// reverse and swap the page on the last frame, so the new page appears as the flip closes.
     /// </summary>
-    IEnumerator _pageFlipCoroutine(bool nextStage, int nextNum) {
+    IEnumerator _pageFlipCoroutine(bool forward, int nextNum) {
         Singleton<SoundManager>.GetInstance.playEFT(Singleton<SoundManager>.GetInstance.eft_list_PageFlip);
 
         listFlipEftImg.enabled = false;
@@ -276,7 +276,7 @@ public class BigMapManager : MonoBehaviour {
         Image flipImg;
 
         //오른쪽으로 넘기기
-        if (nextStage) {
+        if (forward) {
             //리스트 && 엔딩 여부 판단
             if (nextNum < 0) flipImg = listFlipEftImg;
             else if (nextNum < 1 + bigMapKeySet.Length) flipImg = bigMapFlipEftImg;

@@ -82,7 +82,7 @@ public class BigMapStageSetting : MonoBehaviour {
         // The atlas is addressed with yPos counted from the top, while Rect uses a bottom-left
         // origin, so the row is flipped. Example: atlas height 2048, yPos 100, height 400 gives y
         // = 1548.
-        int height = Mathf.FloorToInt(Singleton<DataBase>.GetInstance.bigMapAtlas.height);
+        int height = Singleton<DataBase>.GetInstance.bigMapAtlas.height;
         Rect newRect = new Rect(
             new Vector2(mapData.xPos, height - mapData.yPos - mapData.height),
             new Vector2(mapData.width, mapData.height));
@@ -167,24 +167,24 @@ public class BigMapStageSetting : MonoBehaviour {
     /// <summary>
     /// Unfinished map: regions listed in completeDivision count as pre-solved and are drawn black.
     /// Cleared regions are transparent, saved-in-progress regions get a save mark, and the rest get
-    /// a question mark. num counts solved plus pre-solved regions.
+    /// a question mark. solvedNum counts solved plus pre-solved regions.
     /// </summary>
     void NonClearBigMapSetting(int bigMapSize)
     {
         illustChangeBtn.gameObject.SetActive(false);
-        int num = 0;
+        int solvedNum = 0;
         mapName.text = "?";
         for (int i = 1; i <= bigMapSize; i++)
         {
             bool isDivision = false;
             for (int j = 0; j < mapData.completeDivision.Count; j++)
             {
-                int num2 = mapData.completeDivision[j];
-                if (i == num2)
+                int num = mapData.completeDivision[j];
+                if (i == num)
                 {
                     bigMapBtnSet[i - 1].GetComponent<Image>().color = new Color(0f, 0f, 0f, 1f);
                     bigMapBtnSet[i - 1].GetComponent<Button>().interactable = false;
-                    num++;
+                    solvedNum++;
                     isDivision = true;
                     break;
                 }
@@ -197,7 +197,7 @@ public class BigMapStageSetting : MonoBehaviour {
             if (PlayerPrefs.HasKey(keyStr))
             {
                 bigMapBtnSet[i - 1].GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
-                num++;
+                solvedNum++;
 
                 // Only the region just won (flag set on returning from play) flashes white and
                 // plays the effect; the flag is reset so reopening does not replay it.
@@ -225,7 +225,7 @@ public class BigMapStageSetting : MonoBehaviour {
         }
         // The last region has just been solved, so the clear event fires once here; after that the
         // bare key exists and the clear branch is taken instead.
-        if (num == bigMapSize)
+        if (solvedNum == bigMapSize)
         {
             MapClearEvent();
         }
@@ -234,18 +234,18 @@ public class BigMapStageSetting : MonoBehaviour {
     {
         // Line thickness scales inversely with screen size to keep it near one pixel against a
         // 1280x1920 reference. Example: on a 960-high screen, 1920/960 = 2 units.
-        float num = 1920f / Screen.height;
+        float lineThickness = 1920f / Screen.height;
 
         for (int i = 0; i < heightLineSet.Length; i++)
         {
             heightLineSet[i].GetComponent<Image>().color = new Color32(125, 125, 125, 255);
-            heightLineSet[i].sizeDelta = new Vector2(num, heightLineSet[i].sizeDelta.y);
+            heightLineSet[i].sizeDelta = new Vector2(lineThickness, heightLineSet[i].sizeDelta.y);
         }
-        num = 1280f / Screen.width;
+        lineThickness = 1280f / Screen.width;
         for (int i = 0; i < widthLineSet.Length; i++)
         {
             widthLineSet[i].GetComponent<Image>().color = new Color32(125, 125, 125, 255);
-            widthLineSet[i].sizeDelta = new Vector2(widthLineSet[i].sizeDelta.x, num);
+            widthLineSet[i].sizeDelta = new Vector2(widthLineSet[i].sizeDelta.x, lineThickness);
         }
     }
     void MapClearEvent()

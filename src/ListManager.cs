@@ -462,24 +462,23 @@ public class ListManager : MonoBehaviour
 	}
 
 
-	public void BigMapAllClearEvent(int myChapter)
+	public void BigMapAllClearEvent(int partNum)
 	{
-		List<RectTransform> tmpList = new List<RectTransform>();
+		List<RectTransform> sealedRectSet = new List<RectTransform>();
 
 		for(int i = 0; i < DataBase.GetInstance.SealedMonsterGetMapCode.Length; i++)
 		{
 			if(DataBase.GetInstance.SealedMonsterGetMapCode[i] == DataBase.GetInstance.curStage)
 			{
-				int tmpNum = i;
-				tmpList.Add(bigmapMonsterHeadImgSet[tmpNum]);
+				sealedRectSet.Add(bigmapMonsterHeadImgSet[i]);
 
-				sealMonsterEventSet[tmpNum].DieEventPlay();
+				sealMonsterEventSet[i].DieEventPlay();
 			}
 		}
 
-		if(tmpList.Count != 0)
+		if(sealedRectSet.Count != 0)
 		{
-			sealEventPanel.ShowSealEvent(tmpList, -1, true);
+			sealEventPanel.ShowSealEvent(sealedRectSet, -1, true);
 		}
 	}
 
@@ -512,53 +511,52 @@ public class ListManager : MonoBehaviour
 		}
 	}
 
-	public void BigMapPartClearEvent(int curChapterNum)
+	public void BigMapPartClearEvent(int partNum)
 	{
-		List<RectTransform> tmpList = new List<RectTransform>();
+		List<RectTransform> sealedRectSet = new List<RectTransform>();
 
 		for(int i = 0; i < DataBase.GetInstance.SealedMonsterGetMapCode.Length; i++)
 		{
 			if(DataBase.GetInstance.SealedMonsterGetMapCode[i] == DataBase.GetInstance.curStage)
 			{
-				int tmpNum = i;
-				tmpList.Add(bigmapMonsterHeadImgSet[tmpNum]);
+				sealedRectSet.Add(bigmapMonsterHeadImgSet[i]);
 
-				sealMonsterEventSet[tmpNum].DieEventPlay();
+				sealMonsterEventSet[i].DieEventPlay();
 			}
 		}
 
-		if(tmpList.Count == 0)
-			BigMapClearMoveEvent(curChapterNum);
+		if(sealedRectSet.Count == 0)
+			BigMapClearMoveEvent(partNum);
 		else
 		{
 			AchievementsCheck();
-			sealEventPanel.ShowSealEvent(tmpList, curChapterNum, false);
+			sealEventPanel.ShowSealEvent(sealedRectSet, partNum, false);
 		}
 	}
 
-	public void BigMapClearMoveEvent(int curChapterNum)
+	public void BigMapClearMoveEvent(int partNum)
 	{		
 		// Like the normal map, the previous part's button pops in with the new-picross effect, and
 		// then the current part's button fades in and gets a punch scale.
-		int prevChapterNum = curChapterNum - 1;	
+		int prevPartNum = partNum - 1;	
 
 
 
 		Vector3[] movePos = new Vector3[1];
 
-		movePos[0] = curBigmapChapterInfo[curChapterNum].myBtn.transform.position;
+		movePos[0] = curBigmapChapterInfo[partNum].myBtn.transform.position;
 
-		myCharacter.CharacterMoveNextStage(movePos, curBigmapChapterInfo[curChapterNum].characterPos);
+		myCharacter.CharacterMoveNextStage(movePos, curBigmapChapterInfo[partNum].characterPos);
 
 
-		RectTransform btnEventRect = curBigmapChapterInfo[prevChapterNum].myBtn.GetComponent<RectTransform>();
+		RectTransform btnEventRect = curBigmapChapterInfo[prevPartNum].myBtn.GetComponent<RectTransform>();
 
 		btnEventRect.DOKill();
 		btnEventRect.localScale = Vector2.zero;
 		btnEventRect.DOScale(1, 0.5f).SetDelay(0.5f).SetEase(Ease.OutBack).OnStart(() => newPicrossEftScr.PlayGetNewPicrossEft(btnEventRect.transform.position) );
 
-		curBigmapChapterInfo[curChapterNum].myBtn.GetComponent<Image>().DOKill();
-		curBigmapChapterInfo[curChapterNum].myBtn.GetComponent<Image>().DOFade(1, 1).SetDelay(1.5f).OnStart(() => curBigmapChapterInfo[curChapterNum].myBtn.GetComponent<RectTransform>().DOPunchScale(new Vector3(0.3f,0.3f, 0), 0.5f, 10, 1));
+		curBigmapChapterInfo[partNum].myBtn.GetComponent<Image>().DOKill();
+		curBigmapChapterInfo[partNum].myBtn.GetComponent<Image>().DOFade(1, 1).SetDelay(1.5f).OnStart(() => curBigmapChapterInfo[partNum].myBtn.GetComponent<RectTransform>().DOPunchScale(new Vector3(0.3f,0.3f, 0), 0.5f, 10, 1));
 	}
 
 
@@ -597,18 +595,18 @@ public class ListManager : MonoBehaviour
 		}
 	}
 
-	void NormalPartClearCheck(int curChapterNum)
+	void NormalPartClearCheck(int partNum)
 	{
-		if(curChapterNum == 0)
+		if(partNum == 0)
 		{
 			return;
 		}
 
-		int prevChapterNum = curChapterNum - 1;	
+		int prevPartNum = partNum - 1;	
 
 		// The key is per chapter and per part, for example "1_3_Clr" for part 3 of chapter 1, so
 		// each part's unlock animation plays only once.
-		string key = DataBase.GetInstance.curChapter + "_" + prevChapterNum + "_Clr";
+		string key = DataBase.GetInstance.curChapter + "_" + prevPartNum + "_Clr";
 
 		if(!PlayerPrefs.HasKey(key))
 		{
@@ -616,11 +614,11 @@ public class ListManager : MonoBehaviour
 
 			// The character is put on the previous part first, so NormalPartClearEvent can walk it
 			// forward to the newly unlocked part.
-			myCharacter.CharacterPositionSetting(curNormalChapterInfo[prevChapterNum].myBtn.gameObject.transform.position, curNormalChapterInfo[prevChapterNum].characterPos);
+			myCharacter.CharacterPositionSetting(curNormalChapterInfo[prevPartNum].myBtn.gameObject.transform.position, curNormalChapterInfo[prevPartNum].characterPos);
 
 			// Starts the newly unlocked button half transparent; NormalPartClearEvent later fades
 			// it to full alpha.
-			curNormalChapterInfo[curChapterNum].myBtn.GetComponent<Image>().color = new Color(1, 1, 1, 0.5f);
+			curNormalChapterInfo[partNum].myBtn.GetComponent<Image>().color = new Color(1, 1, 1, 0.5f);
 
 			// The popup calls this back when it closes, so the move animation waits until the
 			// clear popup is gone.
@@ -637,25 +635,25 @@ public class ListManager : MonoBehaviour
 	}
 
 
-	public void NormalPartClearEvent(int curChapterNum)
+	public void NormalPartClearEvent(int partNum)
 	{		
-		int prevChapterNum = curChapterNum - 1;	
+		int prevPartNum = partNum - 1;	
 
-		myCharacter.CharacterMoveNextStage(curNormalChapterInfo[curChapterNum].movePos, curNormalChapterInfo[curChapterNum].characterPos);
-
-
+		myCharacter.CharacterMoveNextStage(curNormalChapterInfo[partNum].movePos, curNormalChapterInfo[partNum].characterPos);
 
 
 
 
-		RectTransform btnEventRect = curNormalChapterInfo[prevChapterNum].myBtn.GetComponent<RectTransform>();
+
+
+		RectTransform btnEventRect = curNormalChapterInfo[prevPartNum].myBtn.GetComponent<RectTransform>();
 
 		btnEventRect.DOKill();
 		btnEventRect.localScale = Vector2.zero;
 		btnEventRect.DOScale(1, 0.5f).SetDelay(0.5f).SetEase(Ease.OutBack).OnStart(() => newPicrossEftScr.PlayGetNewPicrossEft(btnEventRect.transform.position) );
 
-		curNormalChapterInfo[curChapterNum].myBtn.GetComponent<Image>().DOKill();
-		curNormalChapterInfo[curChapterNum].myBtn.GetComponent<Image>().DOFade(1, 0.3f).SetDelay(1.5f).OnStart(() => curNormalChapterInfo[curChapterNum].myBtn.GetComponent<RectTransform>().DOPunchScale(new Vector3(0.3f,0.3f, 0), 0.5f, 10, 1));
+		curNormalChapterInfo[partNum].myBtn.GetComponent<Image>().DOKill();
+		curNormalChapterInfo[partNum].myBtn.GetComponent<Image>().DOFade(1, 0.3f).SetDelay(1.5f).OnStart(() => curNormalChapterInfo[partNum].myBtn.GetComponent<RectTransform>().DOPunchScale(new Vector3(0.3f,0.3f, 0), 0.5f, 10, 1));
 	}
 
 

@@ -276,7 +276,7 @@ public class MainManager : MonoBehaviour {
                     sealedMonsterRectSet[i].DOScale(1f, 0.8f).SetEase(Ease.OutBack)
                         .SetDelay(2f).OnStart(() => {
                             GameObject temp = Instantiate(getMonsterAnimationObj,
-                            sealedMonsterRectSet[monsterNum]) as GameObject;
+                            sealedMonsterRectSet[monsterNum]);
                             temp.transform.position = sealedMonsterRectSet[monsterNum].position;
                             temp.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
                         });

@@ -44,12 +44,12 @@ public class SealEventPanel : MonoBehaviour {
         getEftRect.localScale = Vector2.zero;
     }
 
-    public void ShowSealEvent(List<RectTransform> sealedRectSet, int curChapterNum, bool isEnd) {
+    public void ShowSealEvent(List<RectTransform> sealedRectSet, int partNum, bool isEnd) {
         this.gameObject.SetActive(true);
-        StartCoroutine(SealEventRoutine(sealedRectSet, curChapterNum, isEnd));
+        StartCoroutine(SealEventRoutine(sealedRectSet, partNum, isEnd));
     }
 
-    IEnumerator SealEventRoutine(List<RectTransform> sealedRectSet, int curChapterNum, bool isEnd) {
+    IEnumerator SealEventRoutine(List<RectTransform> sealedRectSet, int partNum, bool isEnd) {
         Image characterImg = characterMove.gameObject.GetComponent<Image>();
         // An up-facing character is turned sideways, toward the screen centre, based on which side
         // of the anchor it stands.
@@ -126,7 +126,7 @@ public class SealEventPanel : MonoBehaviour {
 
         // isEnd picks the all-clear map move. Otherwise only this chapter's clear move runs.
         if(!isEnd)
-            listManager.BigMapClearMoveEvent(curChapterNum);
+            listManager.BigMapClearMoveEvent(partNum);
         else
             listManager.BigMapAllClearMoveEvent();
 

@@ -81,7 +81,7 @@ public class StoryBookManager : MonoBehaviour
     /// <summary>
     /// Shows how many leading chapters are cleared: at the first uncleared chapter i, sprite i is
     /// shown (e.g. chapters 0-2 cleared gives clearNumSprSet[3]). disableObj is hidden only when
-    /// every chapter has its key. clearNumSetBox needs at least as many sprites as chapters.
+    /// every chapter has its key. clearNumSprSet needs at least as many sprites as chapters.
     /// </summary>
     private void ChapterInfoLoad(ListManager.BigmapChapterInfo[] _curMapChapterInfoSet, Image changeNumImg, GameObject disableObj)
     {
@@ -153,13 +153,13 @@ public class StoryBookManager : MonoBehaviour
     }
 
     /// <summary>
-    /// curStageNum indexes curMapChaterInfoSet; paging assumes indices 0-14, so a set needs 15
+    /// storyNum indexes curMapChaterInfoSet; paging assumes indices 0-14, so a set needs 15
     /// entries.
     /// </summary>
-    private void StoryPanelSetting(int curStageNum)
+    private void StoryPanelSetting(int storyNum)
     {
         //데이터 베이스 대입
-        if (!DataBase.GetInstance.mapData.TryGetValue(curMapChaterInfoSet[curStageNum].stageKey, out curMapData))
+        if (!DataBase.GetInstance.mapData.TryGetValue(curMapChaterInfoSet[storyNum].stageKey, out curMapData))
         {
             // On a missing map entry the text, picture and paging buttons keep their previous
             // state.
@@ -169,7 +169,7 @@ public class StoryBookManager : MonoBehaviour
         
         // The PlayerPrefs key existing is the clear flag; uncleared chapters show a numbered "?"
         // (index 4 shows "5. ?") and the placeholder picture.
-        if (PlayerPrefs.HasKey(curMapChaterInfoSet[curStageNum].stageKey))
+        if (PlayerPrefs.HasKey(curMapChaterInfoSet[storyNum].stageKey))
         {
             if (Application.systemLanguage == SystemLanguage.Korean)
             {
@@ -184,17 +184,17 @@ public class StoryBookManager : MonoBehaviour
                 DiscText.text = curMapData.name;
             }
 
-            illustSetImg.sprite = curMapChaterInfoSet[curStageNum].chapterDiscImg;
+            illustSetImg.sprite = curMapChaterInfoSet[storyNum].chapterDiscImg;
         }
         else
         {
-            DiscText.text = (curStageNum + 1) + ". ?";
+            DiscText.text = (storyNum + 1) + ". ?";
             illustSetImg.sprite = nonClearIllustSpr;
         }
         
         
         
-        if (curStageNum == 0)
+        if (storyNum == 0)
         {
             beforeBtnObj.SetActive(false);
             nextbtnObj.SetActive(true);
@@ -202,7 +202,7 @@ public class StoryBookManager : MonoBehaviour
             beforeBtnObj.transform.localScale = Vector3.one;
             nextbtnObj.transform.localScale = Vector3.one;
         }
-        else if (curStageNum == 14)
+        else if (storyNum == 14)
         {
             beforeBtnObj.SetActive(true);
             nextbtnObj.SetActive(false);
