@@ -102,14 +102,14 @@ public class BigMapListManager : MonoBehaviour
         }
         
         
-        int texHeight = Mathf.FloorToInt(DataBase.GetInstance.bigMapAtlas.height);
+        int texHeight = DataBase.GetInstance.bigMapAtlas.height;
 
         // Rect origin is bottom-left, so the top-down yPos is flipped: atlas height 1024, yPos
         // 100, height 200 gives y 724.
-        Rect ga = new Rect(new Vector2(mapData.xPos, texHeight - mapData.yPos - mapData.height), new Vector2(mapData.width, mapData.height));
+        Rect clueRect = new Rect(new Vector2(mapData.xPos, texHeight - mapData.yPos - mapData.height), new Vector2(mapData.width, mapData.height));
         
         // A new sprite is created on every refresh; pixelsPerUnit 1.
-        clueImg[_selectNum].sprite = Sprite.Create(DataBase.GetInstance.bigMapAtlas, ga, new Vector2(.5f,.5f), 1);
+        clueImg[_selectNum].sprite = Sprite.Create(DataBase.GetInstance.bigMapAtlas, clueRect, new Vector2(.5f,.5f), 1);
         
         
     }

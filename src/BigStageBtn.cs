@@ -36,13 +36,13 @@ public class BigStageBtn : MonoBehaviour
     {
         myPartNum = _newPartNum;
         myBtn.interactable = true;
-        base.gameObject.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
+        gameObject.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
         mapData = Singleton<DataBase>.GetInstance.mapData[key];
         mapKey = key;
 
         if (key == Singleton<DataBase>.GetInstance.curStage)
         {
-            bigMapStageSetting.callObj = base.gameObject.GetComponent<RectTransform>();
+            bigMapStageSetting.callObj = gameObject.GetComponent<RectTransform>();
             bigMapStageSetting.mapNum = mapNum;
         }
 
@@ -80,7 +80,7 @@ public class BigStageBtn : MonoBehaviour
         // The panel is filled before OpenBigMapPanel sets callObj, so the close animation targets
         // this button.
         bigMapStageSetting.BigMapSettingStart(mapKey);
-        bigMapStageSetting.OpenBigMapPanel(base.gameObject.GetComponent<RectTransform>());
+        bigMapStageSetting.OpenBigMapPanel(gameObject.GetComponent<RectTransform>());
         bigMapStageSetting.mapNum = mapNum;
         
     }

@@ -42,9 +42,7 @@ public class BookLock : MonoBehaviour
 		{
 			lockBtn = true;
 			myImg.sprite = lockImg;
-			SpriteState spSt;
-			spSt = new SpriteState();
-			spSt = myBtn.spriteState;
+			SpriteState spSt = myBtn.spriteState;
 			spSt.pressedSprite = lockTouchImg;
 			myBtn.spriteState = spSt;
 		}
@@ -53,9 +51,7 @@ public class BookLock : MonoBehaviour
 		{
 			lockBtn = false;
 			myImg.sprite = unlockImg;
-			SpriteState spSt;
-			spSt = new SpriteState();
-			spSt = myBtn.spriteState;
+			SpriteState spSt = myBtn.spriteState;
 			spSt.pressedSprite = unlockTouchImg;
 			myBtn.spriteState = spSt;
 

@@ -94,36 +94,36 @@ public class GameSuccessAnimationManager : MonoBehaviour {
             else
             {
                 DataBase.MapData mapData = Singleton<DataBase>.GetInstance.mapData[Singleton<DataBase>.GetInstance.curStage];
-                int sum = 0;
-                int n = 0;
-                int max = (mapData.height * mapData.width) / (mapData.size * mapData.size);
-                for (int i = 1; i <= max; i++)
+                int completeNum = 0;
+                int curClearNum = 0;
+                int bigMapSize = (mapData.height * mapData.width) / (mapData.size * mapData.size);
+                for (int i = 1; i <= bigMapSize; i++)
                 {
-                    bool isRv = false;
+                    bool isDivision = false;
                     for (int j = 0; j < mapData.completeDivision.Count; j++)
                     {
-                        int a = mapData.completeDivision[j];
-                        if(i == a)
+                        int num = mapData.completeDivision[j];
+                        if(i == num)
                         {
-                            isRv = true;
+                            isDivision = true;
                             break;
                         }
                     }
 
-                    if(!isRv)
+                    if(!isDivision)
                     {
-                        sum++;
+                        completeNum++;
                         string key = Singleton<DataBase>.GetInstance.curStage + "_" + i;
                         if(PlayerPrefs.HasKey(key))
                         {
-                            n++;
+                            curClearNum++;
                         }
                     }
                 }
 
-                string nStr = n.ToString() + " / " + sum.ToString();
+                string clearNumStr = curClearNum.ToString() + " / " + completeNum.ToString();
 
-                clueTextObj.DOText(nStr, 0.5f);
+                clueTextObj.DOText(clearNumStr, 0.5f);
             }
         }
 

@@ -1005,8 +1005,8 @@ public class GameUImanager : MonoBehaviour
 
     /// <summary>
     /// The count bubble appears only for two or more selected cells. The cancel button is shown in
-    /// touch mode (controllerType 0) when at least one cell is selected and the board is scaled
-    /// below 1.1. A count of 0 outside touch mode hides it.
+    /// touch mode (CONTROLLERTYPE.TOUCH) when at least one cell is selected and the board is
+    /// scaled below 1.1. A count of 0 outside touch mode hides it.
     /// </summary>
     public void SelectNumViewOn(int num, Vector2 lastPos)
     {
@@ -1017,7 +1017,7 @@ public class GameUImanager : MonoBehaviour
                 selectNumViewObj.SetActive(false);
             }
 
-            if (gameManager.controllerType == 0 && num >= 1)
+            if (gameManager.controllerType == GameManager.CONTROLLERTYPE.TOUCH && num >= 1)
             {
                 if(gameManager.gameBoard.transform.localScale.x < 1.1f)
                 {
@@ -1033,7 +1033,7 @@ public class GameUImanager : MonoBehaviour
         }
         else
         {
-            if (gameManager.controllerType == 0 && num >= 1)
+            if (gameManager.controllerType == GameManager.CONTROLLERTYPE.TOUCH && num >= 1)
             {
                 if (gameManager.gameBoard.transform.localScale.x < 1.1f)
                 {

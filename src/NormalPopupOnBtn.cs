@@ -40,16 +40,16 @@ public class NormalPopupOnBtn : MonoBehaviour {
             return;
         }
 
-        DataBase.MapData tempdata;
+        DataBase.MapData mapData;
         // An unknown key leaves the button exactly as it is.
-        if (Singleton<DataBase>.GetInstance.mapData.TryGetValue(mainKey, out tempdata)) {
+        if (Singleton<DataBase>.GetInstance.mapData.TryGetValue(mainKey, out mapData)) {
             myImg.color = Color.white;
             myBtn.interactable = true;
 
-            int atlasHeight = Mathf.FloorToInt(Singleton<DataBase>.GetInstance.normalMapAtlas.height);
+            int atlasHeight = Singleton<DataBase>.GetInstance.normalMapAtlas.height;
             // Texture rects use a bottom-left origin, so the Y value is flipped from a top-left
             // origin. For an atlas height of 1024, yPos 100 and height 50, the rect's y is 874.
-            Rect spriteRect = new Rect(new Vector2(tempdata.xPos, atlasHeight - tempdata.yPos - tempdata.height), new Vector2(tempdata.width, tempdata.height));
+            Rect spriteRect = new Rect(new Vector2(mapData.xPos, atlasHeight - mapData.yPos - mapData.height), new Vector2(mapData.width, mapData.height));
 
             // Creates a new sprite from the atlas on every call, with a centred pivot and 1 pixel
             // per unit.

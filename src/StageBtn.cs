@@ -65,11 +65,11 @@ public class StageBtn : MonoBehaviour
 
             clrImg.enabled = true;
 
-			int imgY = Mathf.FloorToInt(Singleton<DataBase>.GetInstance.normalMapAtlas.height);			// 현재 아틀라스 높이
+			int atlasHeight = Singleton<DataBase>.GetInstance.normalMapAtlas.height;			// 현재 아틀라스 높이
 			// The atlas rect is measured from the top, but Sprite.Create counts y from the bottom,
 			// so y is flipped: with a 1024 atlas, yPos 100 and height 50, the rect starts at y
 			// 874.
-			Rect dst = new Rect(new Vector2(mapData.xPos, imgY - mapData.yPos - mapData.height), new Vector2(mapData.width, mapData.height));
+			Rect dst = new Rect(new Vector2(mapData.xPos, atlasHeight - mapData.yPos - mapData.height), new Vector2(mapData.width, mapData.height));
 
 			// A new sprite is built on every call to BtnSetting for an opened stage.
 			clrImg.sprite = Sprite.Create(Singleton<DataBase>.GetInstance.normalMapAtlas, dst, new Vector2(0.5F, 0.5F), 1.0F);

@@ -24,7 +24,7 @@ public class TutorialObj : MonoBehaviour
 	public Image moveText;
 
     private Coroutine myRoutine;
-    private Coroutine tutorialManager;
+    private Coroutine changeTutorialRoutine;
 
     private int tutorialNum;
 
@@ -33,14 +33,14 @@ public class TutorialObj : MonoBehaviour
         gameObject.transform.localScale = new Vector3(0, 0, 0);
 		gameObject.transform.DOScale(new Vector3(1,1,1), 1f).SetEase(Ease.OutBack);
         myRoutine = StartCoroutine(ZoomTutorialStart());
-		tutorialManager = StartCoroutine(ChangeTutorial());
+		changeTutorialRoutine = StartCoroutine(ChangeTutorial());
 	}
 
 	private IEnumerator ChangeTutorial()
     {
         yield return null;
 		this.gameObject.transform.position = Camera.main.WorldToScreenPoint(gamePanel.transform.position);
-        if (gameManager.controllerType != 0)
+        if (gameManager.controllerType != GameManager.CONTROLLERTYPE.TOUCH)
         {
             this.gameObject.SetActive(false);
         }
@@ -82,8 +82,8 @@ public class TutorialObj : MonoBehaviour
         }	
         if (this.gameObject.activeSelf)
         {
-            tutorialManager = null;
-            tutorialManager = StartCoroutine(ChangeTutorial());
+            changeTutorialRoutine = null;
+            changeTutorialRoutine = StartCoroutine(ChangeTutorial());
         }
     }
 
