@@ -134,7 +134,7 @@ namespace Host
             ui.padDownBtnImg = PadButton("PadDown", pad, 0, -100, GameManager.DIRECTION.DOWN, gm);
             ui.padLeftBtnImg = PadButton("PadLeft", pad, -100, 0, GameManager.DIRECTION.LEFT, gm);
             ui.padRightBtnImg = PadButton("PadRight", pad, 100, 0, GameManager.DIRECTION.RIGHT, gm);
-            ui.bigJoystick = Ui("BigJoystick", pad).gameObject;
+            ui.bigJoystick = Ui("BigJoystick", pad);
             Button drag = Btn("PadDragBtn", selectBtnSet, 145, 190, 150, 150, gm.UsePadDrag);
             drag.transform.localScale = Vector3.zero;
             ui.padDragObj = drag.image;

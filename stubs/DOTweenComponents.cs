@@ -86,8 +86,7 @@ namespace DG.Tweening
             internal override void Begin()
             {
                 pts.Clear(); dist.Clear();
-                Vector3 s = Pos;
-                pts.Add(s); dist.Add(0);
+                pts.Add(Pos); dist.Add(0);
                 foreach (var w in owner.wps)
                 {
                     Vector3 l = pts[pts.Count - 1];

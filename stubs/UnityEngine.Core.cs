@@ -315,7 +315,7 @@ namespace UnityEngine
             object r;
             try { r = mi.Invoke(m, null); }
             catch (TargetInvocationException e) { Report($"{m.GetType().Name}.{message} on {m.go.name}", e.InnerException); return; }
-            if (r is IEnumerator e2 && message == "Start") m.StartCoroutine(e2);
+            if (r is IEnumerator routine && message == "Start") m.StartCoroutine(routine);
         }
 
         internal static void Added(Component c)

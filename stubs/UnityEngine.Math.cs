@@ -149,10 +149,10 @@ namespace UnityEngine
         public Plane(Vector3 inNormal, Vector3 inPoint) { normal = inNormal.normalized; distance = -Vector3.Dot(normal, inPoint); }
         public bool Raycast(Ray ray, out float enter)
         {
-            float dn = Vector3.Dot(ray.direction, normal);
-            float num = -Vector3.Dot(ray.origin, normal) - distance;
-            if (Math.Abs(dn) < 1e-6f) { enter = 0; return false; }
-            enter = num / dn;
+            float directionDot = Vector3.Dot(ray.direction, normal);
+            float distanceToPlane = -Vector3.Dot(ray.origin, normal) - distance;
+            if (Math.Abs(directionDot) < 1e-6f) { enter = 0; return false; }
+            enter = distanceToPlane / directionDot;
             return enter > 0;
         }
     }
