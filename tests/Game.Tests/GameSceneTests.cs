@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 2 to 8 of the puzzle screen, with its ads, sound and back key, on GameManager's test map.</summary>
+    /// <summary>The puzzle screen's lives, clues, check mode, saving, zoom, tips, options, pad and pen, with its ads, sound and back key, on GameManager's test map.</summary>
     public class GameSceneTests
     {
         /// <summary>The test map's tiles outside the picture (row 9 is crossed from the start), as (col, row).</summary>

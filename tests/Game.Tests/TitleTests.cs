@@ -14,7 +14,7 @@ namespace Game.Tests
         /// <summary>Drags over tiles of the tutorial's 5 x 5 grid (column, row), then lifts.</summary>
         static void Stroke(Play p, params (int c, int r)[] tiles)
         {
-            string At((int c, int r) t) => $"{340 + 100 * t.c} {1160 - 100 * t.r}";
+            string At((int c, int r) t) => $"{340 + Host.Scenes.TutorialTile * t.c} {1160 - Host.Scenes.TutorialTile * t.r}";
             p.Do("touch down " + At(tiles[0]));
             foreach (var t in tiles.Skip(1)) p.Do("touch move " + At(t));
             p.Do("touch up " + At(tiles[^1]), "wait 3");
@@ -38,7 +38,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FirstStartStepsIntroOnceHintUntilTheTutorialTutorialOnce()
+        public void FirstStartStepsShowTheIntroOnceTheHintUntilTheTutorialAndTheTutorialOnce()
         {
             using var p = new Play();
             string s = p.Do("wait 1", "click IntroSkipBtn", "wait 6", "show TouchHintFinger", "print");
